@@ -1,0 +1,11 @@
+using IAQDevice;
+
+namespace DockTestJig
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    public class Class1
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GridExtensions {
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    public class Class1 {
+    }
+}
