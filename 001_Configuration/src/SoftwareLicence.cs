@@ -58,7 +58,14 @@ namespace Configuration
       LO, //logo           - editing cub configuration (logo) data
       SV, //service        - access to download software and firmware
       DV, // developer     - access to program log
-      TS  // testing        - access for testing - disable CO2, H2S sensors
+      TS, // testing        - access for testing - disable CO2, H2S sensors
+      FeatureThreeSensors,  // three-sensor monitors
+      FeatureManualUpgrade, // upgrade from a chosen file
+      CanUpdate,            // firmware update offered
+      CL,                   // battery current reading
+      ExtraTH,              // raw temperature/humidity
+      RtcSet,               // setting the clock
+      NoCalibNoConfig
     }
 
     public void LoadFromFile(string userId, string fileName)
