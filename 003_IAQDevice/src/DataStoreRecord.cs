@@ -485,8 +485,8 @@ namespace IAQDevice
             buff[32] = (IsMaster ? (byte)1 : (byte)0);
             buff[32] |= (IsStandalone ? (byte)2 : (byte)0);
             buff[32] |= (MainsPowered ? (byte)0x40 : (byte)0);
-            buff[32] |= (byte)((TemperatureUnits << 2) & 12);
-            buff[32] |= (byte)((PressureUnits << 4) & 48);
+            buff[32] |= (byte)((TemperatureUnits << 4) & 48);
+            buff[32] |= (byte)((PressureUnits << 2) & 12);
             data = Encoding.ASCII.GetBytes(Group);
             // Group is at most four characters, so it fits in bytes 33-36.
             Array.Copy(data, 0, buff, 33, data.Length);

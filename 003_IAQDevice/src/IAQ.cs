@@ -8,13 +8,10 @@ using System.Xml.Serialization;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using Utilities;
-using CommsFailException = CDCComms.CommsFailException;
+using CommsFailException = IAQDevice.CommsFailException;
 using CDCComms;
 using log4net;
-using DataProcessing;
 using System.Reflection;
-using Utilities.Jobs;
-using ProductConfiguration;
 
 namespace IAQDevice
 {
@@ -46,7 +43,12 @@ namespace IAQDevice
 			RadioButton,
 			ArchiveData,
 			LogControl,
-			WirelessState
+			WirelessState,
+			// The other names the grids and views use; a name set equal to one above is that field, so each column gets its view.
+			Name, Logging, ShellSerial, ShellHardware,
+			State = Status, Calibrate = Calibration, Bump = BumpTest, Serial = SerialNo, Date = HistoryDate, BatteryState = Battery,
+			StartStopTime = Log, Datalog = Log, FirmwareVersion = Firmware, PhoneFirmwareVersion = RadioFirmware,
+			Wireless = WirelessState, Radio = WirelessState, Archives = ArchiveData, Interval = ArchiveData
 		}
 
 		#region devicechanged event
@@ -1231,12 +1233,12 @@ namespace IAQDevice
 
         public Upgrade.WSClient.TigerSoftwareType FirmwareType()
         {
-            return(Upgrade.WSClient.TigerSoftwareType.TCIAQPRIMARY);
+            return(Upgrade.WSClient.TigerSoftwareType.CorvusFirmware);
         }
 
         public Upgrade.WSClient.TigerSoftwareType RadioFirmwareType()
         {
-            return (Upgrade.WSClient.TigerSoftwareType.TCRADIOPRIMARY);
+            return (Upgrade.WSClient.TigerSoftwareType.CorvusRadio);
         }
 
 		public void Progress(string message, int offset, int total)

@@ -14,7 +14,7 @@ namespace IAQDevice
         /// </summary>
         public MsgCodeInfo(byte[] data)
         {
-            Version = data[0];
+            Version = BitConverter.ToUInt16(data, 0);
             if (data.Length >= 12)
             {
                 byte[] uids = new byte[10];
