@@ -13,11 +13,9 @@ using SourceGrid.VisualModels;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 
-using CorvusDisplayControls;
 using IAQDevice;
 using DevAge.Drawing;
 using DevAge.Drawing.VisualElements;
-using CorvusShared;
 using Language;
 using Configuration;
 namespace GridExtensions

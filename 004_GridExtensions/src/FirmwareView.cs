@@ -6,7 +6,7 @@ using System.Reflection;
 using System.IO;
 using Configuration;
 using Upgrade;
-using Upgrade.WSClient;
+using static Upgrade.WSClient;
 
 namespace GridExtensions {
     /// <summary>
@@ -172,7 +172,7 @@ namespace GridExtensions {
                         
                         // Also enabled when newer application software has been downloaded, so the
                         // user can reach the install path.
-                        UpgradeDetail ud0 = UpgradeChecker.GetChecker().isNewVersionDownloaded( TigerSoftwareType.Software, new Version(System.Windows.Forms.Application.ProductVersion));
+                        UpgradeDetail ud0 = UpgradeChecker.GetChecker().isNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
                         if(ud0!=null) { 
                             return true;   // new software version could be installed - Old software cannot install new firmware
                         }

@@ -14,7 +14,6 @@ using SourceGrid.VisualModels;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 
-using CorvusDisplayControls;
 using IAQDevice;
 using DevAge.Drawing;
 using DevAge.Drawing.VisualElements;
