@@ -447,7 +447,7 @@ namespace IAQUI
                 this.Invoke(aDel, new object[] { corvus, ned });
                 return;
             }
-            UInt32 uid = ned.GetUid();
+            string uid = ned.GetUid();
             // A radio entry with an unknown uid is reported as a new monitor reached through this
             // master.
             IAQ cub = IAQs.Get().GetIAQ(uid);
@@ -970,7 +970,7 @@ namespace IAQUI
                 {
                     // If a newer PC application is already downloaded, it is started and this
                     // application exits before the device is upgraded.
-                    UpgradeDetail detail = UpgradeChecker.GetChecker().isNewVersionDownloaded(WSClient.TigerSoftwareType.Type_CorvusPCApp, new Version(Application.ProductVersion));
+                    UpgradeDetail detail = UpgradeChecker.GetChecker().isNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusPC, new Version(Application.ProductVersion));
                     if (detail != null)
                     {
                         log.Debug("Upgrading CorvusPC to " + detail.version.ToString());

@@ -4,7 +4,6 @@ using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Wordprocessing;
 using DocumentFormat.OpenXml.Packaging;
 using System.Linq;
-using DocumentFormat.OpenXml.Math;
 
 namespace IAQUI
 {
