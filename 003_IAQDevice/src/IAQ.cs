@@ -835,7 +835,7 @@ namespace IAQDevice
         /// <summary>
         /// Polls slave batteries one map entry per call, so this is meant to be called repeatedly
         /// from a timer. Entry 0 is skipped, and a map with one entry or fewer means there are no
-        /// slaves. The first call for a slave only arms the step. Later calls poll until valid data
+        /// slaves. The first call for a slave asks for its battery. Later calls poll until valid data
         /// arrives. After more than 10 invalid polls the step is re-armed, and on the second such
         /// timeout the slave is given up on. A RemoteBatteryData built without the flag is then
         /// returned so the caller still gets an entry. Returns null while waiting and once every
@@ -866,7 +866,7 @@ namespace IAQDevice
 
                         if (remote_battery_step)
                         {
-                            RemoteBatteryData ret = new RemoteBatteryData(_map.Entries[next_slave].GetUid(), true);
+                            RemoteBatteryData ret = Connection.ReadRemoteBatteryValue();
                             if (ret.Valid)
                             {
                                 remote_battery_step = false;
@@ -896,6 +896,7 @@ namespace IAQDevice
                         else
                         {
                             _slave_timer = 0;
+                            Connection.ReadRemoteBattery(_map.Entries[next_slave].Uid);
                             remote_battery_step = true;
                         }
                     }

@@ -153,6 +153,7 @@ namespace Tests
                 string slave = tree.Nodes[0].Nodes.Cast<TreeNode>().Single().Text;
                 Assert.StartsWith("Q000000000000000000E2", slave);
                 Assert.Contains(Language.Language.Battery, slave);
+                Assert.DoesNotContain(": 0.00 V", slave);
                 Assert.DoesNotContain("flags", slave);
 
                 net.IsOnTestScreen = true;
