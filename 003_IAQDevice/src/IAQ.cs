@@ -548,6 +548,7 @@ namespace IAQDevice
 			remote_battery_step = false;
 			next_slave = 1; 
 			_slave_retry = 0;
+			_slave_refresh_done = false;
 			_map = null;
 			Present = true;
 

@@ -31,7 +31,6 @@ namespace IAQUI.controls
         public void Load(IAQ master)
         {
             _master = master;
-            _batteries.Clear();
             _shown = null;
             lblTitle.Text = Language.Language.Wireless + " - " + Language.Language.Group + " " + master.Group + " - " + master.NameOrId;
             ShowMap();
