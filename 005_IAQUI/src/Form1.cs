@@ -475,7 +475,9 @@ namespace IAQUI
             {
                 log.Error("Exception closing IAQs: " + ex.Message);
             }
-            Application.Exit();
+            // Application.Exit raises FormClosing again; mono's has no guard against that re-entry.
+            if (e.CloseReason != CloseReason.ApplicationExitCall)
+                Application.Exit();
         }
 
         /// <summary>

@@ -1015,7 +1015,7 @@ namespace IAQUI
                     }
 
                 }
-                UpdateStation(cub, 9);
+                UpdateStation(cub, (int)ColumnTypes.Firmware);
                 return;
             }
             else if (text == "UpdateRadio")
@@ -1050,7 +1050,7 @@ namespace IAQUI
                         upd.Start(cub, dir, file, true,newRadio.ReleaseNotes);
                     }
                 }
-                UpdateStation(cub, 10);
+                UpdateStation(cub, (int)ColumnTypes.Firmware);
                 return;
             }
             else if (text == "Bump Test")

@@ -167,7 +167,7 @@ namespace IAQUI
                 : 1;
 
             state.TransmissionEnd = DateTime.Now;
-            state.TransmissionInterval = new DateTime(2000, 1, 1, 1, 10, 0);
+            state.TransmissionInterval = new DateTime(2010, 1, 1, 1, 10, 0);
             state.TransmissionStart = DateTime.Now;
 
             int intervalS;
