@@ -50,6 +50,7 @@ namespace IAQUI
             try
             {
                 TheIAQ.MoveToGroup(group);
+                Configuration.Folders.SetLastGroup(group);
                 this.DialogResult = DialogResult.OK;
             }
             catch (Exception ex)

@@ -26,6 +26,7 @@ namespace IAQUI
         {
             lblSerial.Text = TheIAQ.SerialNo;
             tbName.Text = TheIAQ.Name;
+            tbName_TextChanged(tbName, EventArgs.Empty);
         }
 
         private void tbName_TextChanged(object sender, EventArgs e)
