@@ -36,6 +36,7 @@ namespace CDCComms
         byte[] _batteryQuery;
         DateTime _radioUpgradeStart = DateTime.MinValue;
         int _lastFlashRead;
+        byte[] _map;
 
         /// <summary>The serial-named files in a folder (the docked monitors, or those in radio range).</summary>
         internal static List<string> MonitorFiles(string folder)
@@ -408,6 +409,7 @@ namespace CDCComms
         {
             Put16(S_LOG + 2, 0);
             Put32(S_USED, 0);
+            _map = null; // restarted: the network map is built again
         }
         #endregion
 
@@ -570,7 +572,8 @@ namespace CDCComms
         static byte[] Mac(byte[] uid) { return Get(uid, 2, 8); }
 
         /// <summary>Keeps a master's network map at flash 0x8000 (itself, then its group in radio
-        /// range); true when it changed.</summary>
+        /// range); true when it changed. It is written when the network changes, not over the
+        /// upgrader the program stages in the same flash.</summary>
         bool UpdateMap()
         {
             if (!IsMaster) return false;
@@ -592,6 +595,8 @@ namespace CDCComms
                 if (i == 0) Fill(map, at + 28, 8, 0);
                 else Mac(self.Uid).CopyTo(map, at + 28);
             }
+            if (_map != null && Same(_map, 0, map, 0, map.Length)) return false;
+            _map = map;
             if (Same(_m, StateSize + MapAt, map, 0, map.Length)) return false;
             Put(StateSize + MapAt, map, 0, map.Length);
             return true;
