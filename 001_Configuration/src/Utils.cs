@@ -19,7 +19,7 @@ namespace Configuration
     public static object RawDeserialize(byte[] rawData, int position, Type anyType)
     {
       int rawsize = Marshal.SizeOf(anyType);
-      if (rawsize != rawData.Length)
+      if (rawsize > rawData.Length - position)
         return null;
 
       IntPtr buffer = Marshal.AllocHGlobal(rawsize);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Configuration;
 using Xunit;
 
@@ -61,6 +62,21 @@ namespace Tests
             Assert.False(licence.Valid());
             foreach (SoftwareLicence.FeatureId id in Enum.GetValues(typeof(SoftwareLicence.FeatureId)))
                 Assert.False(licence.FeatureEnabled(id), id.ToString());
+        }
+
+        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        struct Pair { public ushort A; public int B; }
+
+        [Fact]
+        public void StructIsReadFromItsPositionInALargerBuffer()
+        {
+            byte[] raw = Utils.RawSerialize(new Pair { A = 0x1234, B = -5 });
+            byte[] buffer = new byte[raw.Length + 5];
+            Array.Copy(raw, 0, buffer, 3, raw.Length);
+            Pair back = (Pair)Utils.RawDeserialize(buffer, 3, typeof(Pair));
+            Assert.Equal(0x1234, back.A);
+            Assert.Equal(-5, back.B);
+            Assert.Null(Utils.RawDeserialize(raw, 1, typeof(Pair)));
         }
     }
 }
