@@ -29,13 +29,16 @@ namespace Upgrade
 
 		public UpgradeDetail GetNewVersion(WSClient.TigerSoftwareType type,Version current)
 		{
-			if (_upgrades == null || _upgrades.Count == 0)
-				return null;
-			UpgradeDetail item = _upgrades.Find(delegate(UpgradeDetail d)
+			lock (_synclock)
 			{
-				return (d.UpgradeType == type && d.version > current);
-			});
-			return item;
+				if (_upgrades == null || _upgrades.Count == 0)
+					return null;
+				UpgradeDetail item = _upgrades.FindLast(delegate(UpgradeDetail d)
+				{
+					return (d.UpgradeType == type && d.version > current);
+				});
+				return item;
+			}
 		}
 		void ReadUpgradesFolders()
 		{
@@ -114,10 +117,14 @@ namespace Upgrade
 					string type = document.SelectSingleNode("/methodResponse/Software/SoftwareType").InnerText;
 					Version newversion = new Version(newrelease);
 
-					UpgradeDetail _webfile = _upgrades.Find(delegate(UpgradeDetail d)
+					UpgradeDetail _webfile = null;
+					lock (_synclock)
 					{
-						return (d.UpgradeType == filetype  && d.version == newversion);
-					});
+						_webfile = _upgrades.Find(delegate(UpgradeDetail d)
+						{
+							return (d.UpgradeType == filetype  && d.version == newversion);
+						});
+					}
 					if (_webfile == null)
 						StartDownload(url, notes, newversion, filetype);
 
@@ -161,6 +168,12 @@ namespace Upgrade
 			if (e.Cancelled == true)
 			{
 				log.Error("Download cancelled");
+				return;
+			}
+			if (e.Error != null)
+			{
+				log.Error("Download failed", e.Error);
+				((UpgradeDetail)e.UserState).Delete();
 				return;
 			}
 			UpgradeDetail _newversion = null;

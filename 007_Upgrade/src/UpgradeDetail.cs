@@ -49,12 +49,14 @@ namespace Upgrade
 			string path = "";
 
 			string unzippath = Path.Combine(Path.GetDirectoryName(ZipName), "Update");
-			ZipFile zipFile = ZipFile.Read(ZipName);
-			foreach (var item in zipFile)
+			using (ZipFile zipFile = ZipFile.Read(ZipName))
 			{
-				item.Extract(unzippath, ExtractExistingFileAction.OverwriteSilently);
-				if (item.FileName.EndsWith(".bin") == true && item.FileName.EndsWith("upgrader.bin", StringComparison.InvariantCultureIgnoreCase) == false)
-					path = item.FileName;
+				foreach (var item in zipFile)
+				{
+					item.Extract(unzippath, ExtractExistingFileAction.OverwriteSilently);
+					if (item.FileName.EndsWith(".bin") == true && item.FileName.EndsWith("upgrader.bin", StringComparison.InvariantCultureIgnoreCase) == false)
+						path = item.FileName;
+				}
 			}
 			UnzipPath = Path.Combine(unzippath, path);
 			return UnzipPath;
@@ -63,10 +65,12 @@ namespace Upgrade
 		{
 			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			path = Path.Combine(path, "LiveUpdate");
-			ZipFile zipFile = ZipFile.Read(ZipName);
-			foreach (var item in zipFile)
+			using (ZipFile zipFile = ZipFile.Read(ZipName))
 			{
-				item.Extract(path, ExtractExistingFileAction.OverwriteSilently);
+				foreach (var item in zipFile)
+				{
+					item.Extract(path, ExtractExistingFileAction.OverwriteSilently);
+				}
 			}
 			log.InfoFormat("Upgrading to {0}", FileVersion);
 			Process.Start(Path.Combine(path, "Upgrader.exe"));
@@ -77,38 +81,40 @@ namespace Upgrade
 			 * extract the firmware from the zip file and make it easier to get
 			 * to when performing upgrades
 			 */
-			ZipFile _master = ZipFile.Read(ZipName);
-			foreach (var item in _master)
+			using (ZipFile _master = ZipFile.Read(ZipName))
 			{
-				string exportpath = "";
-				if (item.FileName.ToLower() == "radio.zip")
+				foreach (var item in _master)
 				{
-					// save to updates folder, ignore version numbers
-					exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusRadio.ToString());
-					item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
-					string fullname = Path.Combine(exportpath, "radio.zip");
-					using (ZipFile zip1 = ZipFile.Read(fullname))
+					string exportpath = "";
+					if (item.FileName.ToLower() == "radio.zip")
 					{
-						foreach (var entry in zip1)
+						// save to updates folder, ignore version numbers
+						exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusRadio.ToString());
+						item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+						string fullname = Path.Combine(exportpath, "radio.zip");
+						using (ZipFile zip1 = ZipFile.Read(fullname))
 						{
-							entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+							foreach (var entry in zip1)
+							{
+								entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+							}
 						}
+						File.Delete(fullname);
 					}
-					File.Delete(fullname);
-				}
-				if (item.FileName.ToLower() == "firmware.zip")
-				{
-					exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusFirmware.ToString());
-					item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
-					string fullname = Path.Combine(exportpath, "firmware.zip");
-					using (ZipFile zip1 = ZipFile.Read(fullname))
+					if (item.FileName.ToLower() == "firmware.zip")
 					{
-						foreach (var entry in zip1)
+						exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusFirmware.ToString());
+						item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+						string fullname = Path.Combine(exportpath, "firmware.zip");
+						using (ZipFile zip1 = ZipFile.Read(fullname))
 						{
-							entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+							foreach (var entry in zip1)
+							{
+								entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+							}
 						}
+						File.Delete(fullname);
 					}
-					File.Delete(fullname);
 				}
 			}
 		}

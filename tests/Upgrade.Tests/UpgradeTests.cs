@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Configuration;
 using Ionic.Zip;
@@ -37,6 +38,18 @@ namespace Tests
                     zip.AddEntry(e, e.EndsWith(".zip") ? Zip(e.Replace(".zip", ".bin")) : new byte[] { 1, 2, 3 });
                 zip.Save(Path.Combine(dir, name));
             }
+        }
+
+        [DllImport("libc")]
+        static extern int symlink(string target, string link);
+
+        // A release whose zip the server offers but cannot read: its download ends in an HTTP error.
+        static void LostRelease(string releases, string type, string version, string name)
+        {
+            string dir = Path.Combine(releases, type, version);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "releasenotes.txt"), "notes " + version);
+            Assert.Equal(0, symlink(Path.Combine(dir, "gone.zip"), Path.Combine(dir, name)));
         }
 
         static byte[] Zip(string entry)
@@ -129,6 +142,31 @@ namespace Tests
             r => Release(r, "CorvusPC", "1.0.0.0", "CorvusPC.zip", "Upgrader.exe"),
             r => Release(r, "CorvusPC", "1.2.0.0", "CorvusPC.zip", "Upgrader.exe", "radio.zip", "firmware.zip"),
             r => Release(r, "CorvusFirmware", "2.0.0.0", "corvus.zip", "upgrader.bin", "corvus.bin"));
+        }
+
+        [Fact]
+        public void AFailedDownloadIsNeitherOfferedNorKept()
+        {
+            WithServer(port =>
+            {
+                CheckWeb(port, 0, 3);
+                Assert.Contains(Log.GetEvents(), e => e.RenderedMessage == "Download failed");
+                Assert.Null(UpgradeChecker.GetChecker().GetNewVersion(WSClient.TigerSoftwareType.CorvusFirmware, new Version(1, 0)));
+                Assert.False(Directory.Exists(Path.Combine(Folders.UpdatesFolder, "CorvusFirmware", "2.0.0.0")));
+            },
+            r => LostRelease(r, "CorvusFirmware", "2.0.0.0", "corvus.zip"));
+        }
+
+        [Fact]
+        public void OfTwoDownloadedVersionsTheNewestIsOffered()
+        {
+            using (new TestFolder())
+            {
+                Release(Folders.UpdatesFolder, "CorvusFirmware", "2.0.0.0", "corvus.zip", "upgrader.bin", "corvus.bin");
+                Release(Folders.UpdatesFolder, "CorvusFirmware", "2.1.0.0", "corvus.zip", "upgrader.bin", "corvus.bin");
+                UpgradeDetail firmware = UpgradeChecker.GetChecker().isNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusFirmware, new Version(1, 0));
+                Assert.Equal(new Version(2, 1, 0, 0), firmware.version);
+            }
         }
 
         [Theory]
