@@ -50,13 +50,11 @@ namespace Upgrade
 
 			string unzippath = Path.Combine(Path.GetDirectoryName(ZipName), "Update");
 			using (ZipFile zipFile = ZipFile.Read(ZipName))
+			foreach (var item in zipFile)
 			{
-				foreach (var item in zipFile)
-				{
-					item.Extract(unzippath, ExtractExistingFileAction.OverwriteSilently);
-					if (item.FileName.EndsWith(".bin") == true && item.FileName.EndsWith("upgrader.bin", StringComparison.InvariantCultureIgnoreCase) == false)
-						path = item.FileName;
-				}
+				item.Extract(unzippath, ExtractExistingFileAction.OverwriteSilently);
+				if (item.FileName.EndsWith(".bin") == true && item.FileName.EndsWith("upgrader.bin", StringComparison.InvariantCultureIgnoreCase) == false)
+					path = item.FileName;
 			}
 			UnzipPath = Path.Combine(unzippath, path);
 			return UnzipPath;
@@ -66,11 +64,9 @@ namespace Upgrade
 			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			path = Path.Combine(path, "LiveUpdate");
 			using (ZipFile zipFile = ZipFile.Read(ZipName))
+			foreach (var item in zipFile)
 			{
-				foreach (var item in zipFile)
-				{
-					item.Extract(path, ExtractExistingFileAction.OverwriteSilently);
-				}
+				item.Extract(path, ExtractExistingFileAction.OverwriteSilently);
 			}
 			log.InfoFormat("Upgrading to {0}", FileVersion);
 			Process.Start(Path.Combine(path, "Upgrader.exe"));
@@ -82,39 +78,37 @@ namespace Upgrade
 			 * to when performing upgrades
 			 */
 			using (ZipFile _master = ZipFile.Read(ZipName))
+			foreach (var item in _master)
 			{
-				foreach (var item in _master)
+				string exportpath = "";
+				if (item.FileName.ToLower() == "radio.zip")
 				{
-					string exportpath = "";
-					if (item.FileName.ToLower() == "radio.zip")
+					// save to updates folder, ignore version numbers
+					exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusRadio.ToString());
+					item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+					string fullname = Path.Combine(exportpath, "radio.zip");
+					using (ZipFile zip1 = ZipFile.Read(fullname))
 					{
-						// save to updates folder, ignore version numbers
-						exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusRadio.ToString());
-						item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
-						string fullname = Path.Combine(exportpath, "radio.zip");
-						using (ZipFile zip1 = ZipFile.Read(fullname))
+						foreach (var entry in zip1)
 						{
-							foreach (var entry in zip1)
-							{
-								entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
-							}
+							entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
 						}
-						File.Delete(fullname);
 					}
-					if (item.FileName.ToLower() == "firmware.zip")
+					File.Delete(fullname);
+				}
+				if (item.FileName.ToLower() == "firmware.zip")
+				{
+					exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusFirmware.ToString());
+					item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
+					string fullname = Path.Combine(exportpath, "firmware.zip");
+					using (ZipFile zip1 = ZipFile.Read(fullname))
 					{
-						exportpath = Path.Combine(Configuration.Folders.UpdatesFolder, WSClient.TigerSoftwareType.CorvusFirmware.ToString());
-						item.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
-						string fullname = Path.Combine(exportpath, "firmware.zip");
-						using (ZipFile zip1 = ZipFile.Read(fullname))
+						foreach (var entry in zip1)
 						{
-							foreach (var entry in zip1)
-							{
-								entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
-							}
+							entry.Extract(exportpath, ExtractExistingFileAction.OverwriteSilently);
 						}
-						File.Delete(fullname);
 					}
+					File.Delete(fullname);
 				}
 			}
 		}
