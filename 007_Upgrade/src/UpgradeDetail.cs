@@ -49,7 +49,7 @@ namespace Upgrade
 			string path = "";
 
 			string unzippath = Path.Combine(Path.GetDirectoryName(ZipName), "Update");
-			ZipFile zipFile = ZipFile.Read(ZipName);
+			using (ZipFile zipFile = ZipFile.Read(ZipName))
 			foreach (var item in zipFile)
 			{
 				item.Extract(unzippath, ExtractExistingFileAction.OverwriteSilently);
@@ -63,7 +63,7 @@ namespace Upgrade
 		{
 			string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			path = Path.Combine(path, "LiveUpdate");
-			ZipFile zipFile = ZipFile.Read(ZipName);
+			using (ZipFile zipFile = ZipFile.Read(ZipName))
 			foreach (var item in zipFile)
 			{
 				item.Extract(path, ExtractExistingFileAction.OverwriteSilently);
@@ -77,7 +77,7 @@ namespace Upgrade
 			 * extract the firmware from the zip file and make it easier to get
 			 * to when performing upgrades
 			 */
-			ZipFile _master = ZipFile.Read(ZipName);
+			using (ZipFile _master = ZipFile.Read(ZipName))
 			foreach (var item in _master)
 			{
 				string exportpath = "";
