@@ -68,6 +68,12 @@ namespace GridExtensions
             {
                 if (components != null)
                     components.Dispose();
+                _timer.Dispose();
+                if (TheCub != null)
+                {
+                    TheCub.BatteryEvent -= new IAQDevice.IAQ.BatteryEventDelegate(_theCub_BatteryEvent);
+                    TheCub.PresentEvent -= new IAQ.PresentEventDelegate(_theCub_PresentEvent);
+                }
             }
             base.Dispose(disposing);
         }
@@ -182,8 +188,11 @@ namespace GridExtensions
         /// </summary>
         public override System.Drawing.SizeF Measure(Graphics g)
         {
-            SizeF sizeF = g.MeasureString("XXXXX", new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12));
-            return sizeF;
+            using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12))
+            {
+                SizeF sizeF = g.MeasureString("XXXXX", font);
+                return sizeF;
+            }
 
         }
         #endregion
@@ -191,7 +200,9 @@ namespace GridExtensions
         #region DrawShrunk
         protected override void DrawShrunk(System.Drawing.Graphics g, Rectangle wr, System.Drawing.Color c)
         {
-            SizeF sizeOfX = g.MeasureString("X", new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12));
+            SizeF sizeOfX;
+            using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12))
+                sizeOfX = g.MeasureString("X", font);
             // The bar is inset by one X width on each side and is a third of a text line high,
             // starting a third of a line down.
             Rectangle r = new System.Drawing.Rectangle(
@@ -206,7 +217,7 @@ namespace GridExtensions
                 // On alternate flash ticks the whole cell goes red behind the bar.
                 if ((TheCub.BatteryState < 10) && _flash)
                 {
-                    g.FillRectangle(new SolidBrush(Color.Red), this.ClientRectangle);
+                    g.FillRectangle(Brushes.Red, this.ClientRectangle);
                 }
 
                 DrawLevel(g, r, TheCub.BatteryState);
@@ -223,8 +234,9 @@ namespace GridExtensions
 
                     if (TheCub.Environment != null)
                     {
-                        g.DrawString(TheCub.Environment.Current.ToString("#0") + " mA", Font, new SolidBrush(Color.Black), textRect, textFormat);
+                        g.DrawString(TheCub.Environment.Current.ToString("#0") + " mA", Font, Brushes.Black, textRect, textFormat);
                     }
+                    textFormat.Dispose();
                 }
             }
         }
@@ -234,8 +246,8 @@ namespace GridExtensions
         /// </summary>
         private void DrawLevel(System.Drawing.Graphics g, Rectangle r, int level)
         {
-            g.FillRectangle(new SolidBrush(System.Drawing.Color.White), r);
-            g.DrawRectangle(new Pen(Color.Black), r);
+            g.FillRectangle(Brushes.White, r);
+            g.DrawRectangle(Pens.Black, r);
 
             // Level is a percentage of the bar width, e.g. level 45 on a 60 px bar fills 27 px;
             // the multiply comes first so integer division does not round to zero.
@@ -250,7 +262,7 @@ namespace GridExtensions
             {
                 if (!_flash)
                 {
-                    g.FillRectangle(new SolidBrush(Color.Red), r);
+                    g.FillRectangle(Brushes.Red, r);
                 }
                 // The timer keeps repainting while the level is low; each repaint decides again
                 // whether it should keep running.
@@ -259,12 +271,12 @@ namespace GridExtensions
             else if (level < 30)
             {
                 _timer.Enabled = false;
-                g.FillRectangle(new SolidBrush(Color.Orange), r);
+                g.FillRectangle(Brushes.Orange, r);
             }
             else
             {
                 _timer.Enabled = false;
-                g.FillRectangle(new SolidBrush(Color.PaleGreen), r);
+                g.FillRectangle(Brushes.PaleGreen, r);
             }
         }
 

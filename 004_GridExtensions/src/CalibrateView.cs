@@ -128,18 +128,19 @@ namespace GridExtensions {
             if(TheCub.IsCalValid) {
                 rect = new RectangleF(x, y, r.Width - x, r.Height / 2);
                 caldate = TheCub.CalibrationDate.ToShortDateString();
-                g.DrawString(caldate, Font, new SolidBrush(Color.Black), rect, sf);
+                g.DrawString(caldate, Font, Brushes.Black, rect, sf);
 
                 rect = new RectangleF(x, y + r.Height / 2, r.Width - x, r.Height / 2);
-                g.DrawString(TheCub.CalibrationDate.ToShortTimeString(), Font, new SolidBrush(Color.Black), rect, sf);
+                g.DrawString(TheCub.CalibrationDate.ToShortTimeString(), Font, Brushes.Black, rect, sf);
             }
             else {
                 // An unknown device gets neither a date nor the warning.
                 if(TheCub.IsDeviceKnown) {
                     rect = new RectangleF(x, y, r.Width - x, r.Height);
-                    g.DrawString(Language.Language.Uncalibrated, Font, new SolidBrush(Color.Red), rect, sf);
+                    g.DrawString(Language.Language.Uncalibrated, Font, Brushes.Red, rect, sf);
                 }
             }
+            sf.Dispose();
         }
 
         protected override void DrawExpanded(Graphics g, Rectangle r, Color c) {
@@ -152,7 +153,7 @@ namespace GridExtensions {
                 ForeColor = Color.Red;
             }
 
-            base.DrawExpanded(g, r, c);
+            base.DrawExpanded(g, r, ForeColor);
             // Calibration points are hidden while a progress display is running.
             if(!_progressing) {
                 if(TheCub.IsCalValid) {
@@ -186,6 +187,9 @@ namespace GridExtensions {
         protected override void Dispose(bool disposing) {
             if(disposing && (components != null)) {
                 components.Dispose();
+            }
+            if(disposing && TheCub != null) {
+                TheCub.LogStateEvent -= new IAQ.PresentEventDelegate(TheCub_LogStateEvent);
             }
             base.Dispose(disposing);
         }

@@ -31,6 +31,14 @@ namespace GridExtensions {
             if(disposing && (components != null)) {
                 components.Dispose();
             }
+            if(disposing) {
+                if(TheCub != null) {
+                    TheCub.PresentEvent -= new IAQ.PresentEventDelegate(_theCub_PresentEvent);
+                }
+                _bitmapDock.Dispose();
+                _bitmapCub.Dispose();
+                _bitmapMaster.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -738,12 +738,11 @@ namespace GridExtensions
         }
 
         /// <summary>
-        /// The c argument is replaced by ForeColor; derived classes pass their own colour to
-        /// base.DrawShrunk instead.
+        /// The text is drawn in c; derived classes pass their own colour to base.DrawShrunk.
         /// </summary>
         protected override void DrawShrunk(Graphics g, Rectangle r, Color c)
         {
-            base.DrawShrunk(g, r, ForeColor);
+            base.DrawShrunk(g, r, c);
 
             if (!_progressing)
             {
@@ -753,7 +752,7 @@ namespace GridExtensions
 
         protected override void DrawExpanded(Graphics g, Rectangle r, Color c)
         {
-            base.DrawExpanded(g, r, ForeColor);
+            base.DrawExpanded(g, r, c);
 
             if (!_progressing)
             {
@@ -793,9 +792,9 @@ namespace GridExtensions
 
                 if (gb != null)
                 {
-                    // The Graphics from CreateGraphics is not disposed here, nor in OnMouseUp or
-                    // OnMouseLeave.
-                    DrawButton(CreateGraphics(), gb, true);
+                    // The Graphics from CreateGraphics is disposed after each draw, here and in
+                    // OnMouseUp and OnMouseLeave.
+                    using (Graphics g = CreateGraphics()) DrawButton(g, gb, true);
                 }                
             }
         }
@@ -809,7 +808,7 @@ namespace GridExtensions
                 GridButton gb = IsButtonHit(e.Location);
                 if (gb != null)
                 {
-                    DrawButton(CreateGraphics(), gb, false);
+                    using (Graphics g = CreateGraphics()) DrawButton(g, gb, false);
 
                     if (gb.Enabled)
                     {
@@ -832,7 +831,7 @@ namespace GridExtensions
              {
                  if (gb.Pressed)
                  {
-                     DrawButton(CreateGraphics(), gb, false);
+                     using (Graphics g = CreateGraphics()) DrawButton(g, gb, false);
                  }
              }
          }
@@ -1000,6 +999,10 @@ namespace GridExtensions
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && TheCub != null)
+            {
+                TheCub.LogStateEvent -= new IAQ.PresentEventDelegate(TheCub_LogStateEvent);
             }
             base.Dispose(disposing);
         }

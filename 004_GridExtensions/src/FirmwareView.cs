@@ -22,6 +22,9 @@ namespace GridExtensions {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
+            if(disposing && TheCub != null) {
+                TheCub.LogStateEvent -= new IAQ.PresentEventDelegate(TheCub_LogStateEvent);
+            }
             base.Dispose(disposing);
         }
 
@@ -114,7 +117,7 @@ namespace GridExtensions {
             // An unknown device draws no text at all, only the buttons.
             if(TheCub.IsDeviceKnown) {
                 rect = new RectangleF(x, y, r.Width - x, r.Height / 2);
-                g.DrawString(TheCub.FirmwareVersion.ToString(3), Font, new SolidBrush(Color.Gray), rect, sf);
+                g.DrawString(TheCub.FirmwareVersion.ToString(3), Font, Brushes.Gray, rect, sf);
 
                 string newver = "";
                 Version v = TheCub.FirmwareVersion;                        
@@ -124,8 +127,9 @@ namespace GridExtensions {
                 if(detail != null) newver = detail.version.ToString(3);
             
                 rect = new RectangleF(x, y + r.Height / 2, r.Width - x, r.Height / 2);
-                g.DrawString(newver, Font, new SolidBrush(Color.Black), rect, sf);
+                g.DrawString(newver, Font, Brushes.Black, rect, sf);
             }
+            sf.Dispose();
         }
         
         /// <summary>

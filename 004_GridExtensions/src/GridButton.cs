@@ -28,7 +28,7 @@ namespace GridExtensions {
         public void Draw(Graphics g) {
             if(!Visible) return;
 
-            g.FillRectangle(new SolidBrush(BackColor), ClientRectangle);
+            using(Brush back = new SolidBrush(BackColor)) g.FillRectangle(back, ClientRectangle);
 
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
@@ -41,24 +41,24 @@ namespace GridExtensions {
             // pixel to look sunk.
             if(!String.IsNullOrEmpty(Text)) {
                 if(Pressed) {
-                    g.DrawLine(new Pen(Color.Black), r.X, r.Y, r.X + r.Width, r.Y);
-                    g.DrawLine(new Pen(Color.Black), r.X, r.Y + r.Height, r.X, r.Y);
-                    g.DrawLine(new Pen(Color.White), r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height);
-                    g.DrawLine(new Pen(Color.White), r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
+                    g.DrawLine(Pens.Black, r.X, r.Y, r.X + r.Width, r.Y);
+                    g.DrawLine(Pens.Black, r.X, r.Y + r.Height, r.X, r.Y);
+                    g.DrawLine(Pens.White, r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height);
+                    g.DrawLine(Pens.White, r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
                     r.X += 1;
                     r.Y += 1;
                 }
                 else {
-                    g.DrawLine(new Pen(Color.White), r.X, r.Y, r.X + r.Width, r.Y);
-                    g.DrawLine(new Pen(Color.White), r.X, r.Y + r.Height, r.X, r.Y);
-                    g.DrawLine(new Pen(Color.Black), r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height);
-                    g.DrawLine(new Pen(Color.Black), r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
+                    g.DrawLine(Pens.White, r.X, r.Y, r.X + r.Width, r.Y);
+                    g.DrawLine(Pens.White, r.X, r.Y + r.Height, r.X, r.Y);
+                    g.DrawLine(Pens.Black, r.X + r.Width, r.Y, r.X + r.Width, r.Y + r.Height);
+                    g.DrawLine(Pens.Black, r.X, r.Y + r.Height, r.X + r.Width, r.Y + r.Height);
                 }
                 if(Enabled) {
-                    g.DrawString(Text, Font, new SolidBrush(TextColor), r, sf);
+                    using(Brush text = new SolidBrush(TextColor)) g.DrawString(Text, Font, text, r, sf);
                 }
                 else {
-                    g.DrawString(Text, Font, new SolidBrush(DisabledTextColor), r, sf);
+                    using(Brush text = new SolidBrush(DisabledTextColor)) g.DrawString(Text, Font, text, r, sf);
                 }
             }
             if(Image!=null){
@@ -72,8 +72,10 @@ namespace GridExtensions {
                     // overlay.
                     Brush brush = new SolidBrush(Color.FromArgb(150, Color.LightGray));
                     g.FillRectangle(brush, r);
+                    brush.Dispose();
                 }
             }
+            sf.Dispose();
 
         }
 

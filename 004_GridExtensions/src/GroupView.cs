@@ -202,7 +202,8 @@ namespace GridExtensions
             // Kept for OnMouseUp, so clicks are tested against the box from the last paint.
             _textRectangle = new Rectangle(x, y, (int)textRect.Width, (int)textRect.Height);
             g.DrawRectangle(Pens.Gray, _textRectangle);
-            g.DrawString(this.Text, this.Font, new SolidBrush(Color.Black), textRect, textFormat);
+            g.DrawString(this.Text, this.Font, Brushes.Black, textRect, textFormat);
+            textFormat.Dispose();
         }
         #endregion
 
@@ -213,6 +214,8 @@ namespace GridExtensions
             {
                 if (components != null)
                     components.Dispose();
+                if (TheCub != null)
+                    this.TheCub.LogStateEvent -= new IAQDevice.IAQ.PresentEventDelegate(this.TheCub_LogStateEvent);
             }
             base.Dispose(disposing);
         }

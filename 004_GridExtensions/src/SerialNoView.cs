@@ -146,7 +146,7 @@ namespace GridExtensions
             textFormat.FormatFlags = StringFormatFlags.NoWrap;
             // The serial number takes the lower half of the cell.
             RectangleF textRect = new RectangleF((float)r.X, (float)r.Y + (r.Height / 2), (float)r.Width, (float)r.Height / 2);
-            g.DrawString(TheCub.SerialNo, this.Font, new SolidBrush(c), textRect, textFormat);
+            using (Brush serial = new SolidBrush(c)) g.DrawString(TheCub.SerialNo, this.Font, serial, textRect, textFormat);
 
 
 
@@ -161,7 +161,8 @@ namespace GridExtensions
             textRect = new RectangleF(x, y, r.Width - x - 4, stringFsize.Height);
             _textRectangle = new Rectangle(x, y, (int)textRect.Width, (int)textRect.Height);
             g.DrawRectangle(Pens.Gray, _textRectangle);
-            g.DrawString(TheCub.Name, this.Font, new SolidBrush(Color.Black), textRect, textFormat);
+            g.DrawString(TheCub.Name, this.Font, Brushes.Black, textRect, textFormat);
+            textFormat.Dispose();
         }
         #endregion
 
@@ -183,6 +184,8 @@ namespace GridExtensions
             {
                 if (components != null)
                     components.Dispose();
+                if (TheCub != null)
+                    this.TheCub.LogStateEvent -= new IAQDevice.IAQ.PresentEventDelegate(this.TheCub_LogStateEvent);
             }
             base.Dispose(disposing);
         }

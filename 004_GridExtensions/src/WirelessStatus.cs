@@ -46,6 +46,11 @@ namespace GridExtensions
             {
                 if (components != null)
                     components.Dispose();
+                _timer.Dispose();
+                connected.Dispose();
+                notconnected.Dispose();
+                if (TheCub != null)
+                    TheCub.PresentEvent -= new IAQDevice.IAQ.PresentEventDelegate(_theCub_PresentEvent);
             }
             base.Dispose(disposing);
         }
