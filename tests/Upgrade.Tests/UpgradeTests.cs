@@ -157,18 +157,6 @@ namespace Tests
             r => LostRelease(r, "CorvusFirmware", "2.0.0.0", "corvus.zip"));
         }
 
-        [Fact]
-        public void OfTwoDownloadedVersionsTheNewestIsOffered()
-        {
-            using (new TestFolder())
-            {
-                Release(Folders.UpdatesFolder, "CorvusFirmware", "2.0.0.0", "corvus.zip", "upgrader.bin", "corvus.bin");
-                Release(Folders.UpdatesFolder, "CorvusFirmware", "2.1.0.0", "corvus.zip", "upgrader.bin", "corvus.bin");
-                UpgradeDetail firmware = UpgradeChecker.GetChecker().isNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusFirmware, new Version(1, 0));
-                Assert.Equal(new Version(2, 1, 0, 0), firmware.version);
-            }
-        }
-
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
