@@ -154,6 +154,7 @@ namespace IAQUI
                             catch (Exception ex)
                             {
                                 log.Error("Problem in multiexport " + ex.Message);
+                                CubMessageBox.Show(ex.Message, Language.Language.ExportToCSV, MessageBoxButtons.OK);
                             }
 
                         }

@@ -94,8 +94,8 @@ namespace IAQUI
             if ((m.Msg == WM_SYSCOMMAND) && ((int)m.WParam == SYSMENU_CONFIG_ID))
             {
                 // Opened modally, so the main form is blocked until the test screen closes.
-                frmTestIAQ jig = new frmTestIAQ();
-                jig.ShowDialog(this);
+                using (frmTestIAQ jig = new frmTestIAQ())
+                    jig.ShowDialog(this);
             }
         }
         #endregion
@@ -313,7 +313,7 @@ namespace IAQUI
 
 
             // Any exception while initialising the grid or subscribing to test jig events is
-            // swallowed, so the form still opens; the jig handlers stay unsubscribed if Initialise
+            // logged, so the form still opens; the jig handlers stay unsubscribed if Initialise
             // throws first.
             try
             {
@@ -322,8 +322,9 @@ namespace IAQUI
                 IAQContainer.Instance.TestJigArrivedEvent += new IAQContainer.TestJigArrivedEventDelegate(Instance_TestJigArrivedEvent);
                 IAQContainer.Instance.TestJigRemovedEvent += new IAQContainer.TestJigArrivedEventDelegate(Instance_TestJigRemovedEvent);
             }
-            catch
+            catch (Exception ex)
             {
+                log.Error("Exception initialising grid: " + ex.Message);
             }
         }
 
@@ -380,15 +381,16 @@ namespace IAQUI
         }
 
         /// <summary>
-        /// Returns to whichever grid was last chosen. HideAll leaves the toolbar unchecked, and
-        /// only the connected branch checks a button again.
+        /// Returns to whichever grid was last chosen, which the grid keeps as its mode. HideAll
+        /// leaves the toolbar unchecked, so the chosen grid's button is checked again.
         /// </summary>
         private void ReshowGrid()
         {
             HideAll();
-            if (toolStripButtonTable.Checked == true)
+            if (_iaqgrid.ShowingAll)
             {
                 _iaqgrid.RefreshGrid(true);
+                toolStripButtonTable.Checked = true;
             }
             else
             {

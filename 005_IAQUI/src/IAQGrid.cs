@@ -250,6 +250,11 @@ namespace IAQUI
             // Cells are sized again after the heights change, so hidden rows take no space.
             this.grid1.AutoSizeCells();
         }
+        /// <summary>
+        /// The mode RefreshGrid last set: true for every known monitor, false for the connected ones.
+        /// </summary>
+        public bool ShowingAll { get { return _showingAll; } }
+
         public void RefreshGrid(bool all)
         {
             lock (_SyncLock)
@@ -406,10 +411,13 @@ namespace IAQUI
             if (cub.Present)
             {
                 // Only a master raises the network map and table events that fill the wireless
-                // column.
+                // column. Each handler is removed before it is added, so a master that arrives
+                // again keeps one of each.
                 if (cub.IsMaster)
                 {
+                    cub.NetworkEvent -= cub_NetworkEvent;
                     cub.NetworkEvent += cub_NetworkEvent;
+                    cub.NetworkTable -= cub_NetworkTable;
                     cub.NetworkTable += cub_NetworkTable;
                 }
 
@@ -478,7 +486,7 @@ namespace IAQUI
             this.SetRowHeights();
         }
 
-        private void AutoDownload(IAQ cub, bool stopped, bool auto_close)
+        private bool AutoDownload(IAQ cub, bool stopped, bool auto_close)
         {
             try
             {
@@ -527,12 +535,13 @@ namespace IAQUI
                     }
                 }
                 // Any failure from reading the store or loading data is logged, and no message is
-                // shown.
-                return;
+                // shown. False tells the caller the store may not have been downloaded.
+                return true;
             }
             catch (Exception e)
             {
                 log.Error("Exception in ReadStoreInfo in AutoDownload: " + e.Message);
+                return false;
             }
 
         }
@@ -808,12 +817,14 @@ namespace IAQUI
             {
                 // The steps run in this order: stop logging, download what is stored, then clear.
                 // Once logging stops no new data arrives, so clearing removes only data already
-                // saved. After that the monitor joins "CAL" and leaves its master.
+                // saved; a failed download ends here, before the clear. After that the monitor
+                // joins "CAL" and leaves its master.
                 IAQ master = IAQs.Get().GetMaster(cub.Group);
                 if (master != null)
                 {
                     cub.StopLogging();
-                    AutoDownload(cub, false, true);
+                    if (!AutoDownload(cub, false, true))
+                        return;
                     cub.ClearStore();
 
                     List<IPlottableItem> items = new List<IPlottableItem>();
@@ -914,12 +925,13 @@ namespace IAQUI
                     {
                         try
                         {
-                            // Export failures are logged only. The user sees no message.
+                            // Export failures are logged and shown to the user.
                             ExportUtilities.ExportGroupCSV(sf.FileName, sel.Items);
                         }
                         catch (Exception e)
                         {
                             log.Error("Problem in multiexport " + e.Message);
+                            CubMessageBox.Show(e.Message, Language.Language.ExportToCSV, MessageBoxButtons.OK);
                         }
                     }
                 }
@@ -979,6 +991,7 @@ namespace IAQUI
                             detail.Start();
                             
                             Application.Exit();
+                            return;
                         }
                         catch (Exception e)
                         {
@@ -1032,8 +1045,10 @@ namespace IAQUI
                         String dir = System.IO.Path.GetDirectoryName(path);
                         String file = System.IO.Path.GetFileName(path);
 
+                        _inhibit_refresh = true;
                         frmRadioUpgrader upd = new frmRadioUpgrader();
                         upd.Start(cub, dir, file, true, "");
+                        _inhibit_refresh = false;
                     }
                 }
                 else
@@ -1046,8 +1061,10 @@ namespace IAQUI
                         String dir = System.IO.Path.GetDirectoryName(newRadioPath);
                         String file = System.IO.Path.GetFileName(newRadioPath);
 
+                        _inhibit_refresh = true;
                         frmRadioUpgrader upd = new frmRadioUpgrader();
                         upd.Start(cub, dir, file, true,newRadio.ReleaseNotes);
+                        _inhibit_refresh = false;
                     }
                 }
                 UpdateStation(cub, (int)ColumnTypes.Firmware);
@@ -1079,12 +1096,14 @@ namespace IAQUI
                     {
                         // The master is looked up by the original group, before the monitor moves
                         // to "CAL". Both master and monitor are downloaded before the monitor
-                        // leaves the master.
+                        // leaves the master; a failed download of the monitor ends here, before
+                        // its store is cleared.
                         master = IAQs.Get().GetMaster(orig);
                         if (master != null)
                         {
                             AutoDownload(master, false, true);
-                            AutoDownload(cub, false, true);
+                            if (!AutoDownload(cub, false, true))
+                                return;
                             master.RemoveSlave(cub);
                         }
                     }

@@ -49,12 +49,8 @@ namespace IAQUI
                     Image = null;
                 else
                 {
-                    using (MemoryStream stream = new MemoryStream(value))
-                    {
-                        // The stream is disposed right after loading, while an image loaded from a
-                        // stream generally needs that stream kept open.
-                        Image = Image.FromStream(stream);
-                    }
+                    // An image loaded from a stream needs that stream kept open for its lifetime.
+                    Image = Image.FromStream(new MemoryStream(value));
                 }
             }
         }

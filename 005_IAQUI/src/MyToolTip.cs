@@ -17,9 +17,9 @@ namespace IAQUI
 
 		}
 		/// <summary>
-		/// Does not pass the container to the base class, so this tooltip is not added to it.
+		/// Passes the container to the base class, which adds this tooltip to it.
 		/// </summary>
-		public MyToolTip(System.ComponentModel.IContainer Cont)
+		public MyToolTip(System.ComponentModel.IContainer Cont) : base(Cont)
 		{
 			
 			OwnerDraw = true;
@@ -47,7 +47,9 @@ namespace IAQUI
 
 			// Sizes the popup to the measured text in the custom Font; a null Font would fail
 			// here.
-			SizeF sizeRect = e.AssociatedControl.CreateGraphics().MeasureString(base.GetToolTip(e.AssociatedControl), this.Font);
+			SizeF sizeRect;
+			using (Graphics g = e.AssociatedControl.CreateGraphics())
+				sizeRect = g.MeasureString(base.GetToolTip(e.AssociatedControl), this.Font);
 
 			e.ToolTipSize = new Size(Convert.ToInt32(sizeRect.Width), Convert.ToInt32(sizeRect.Height)); 
 		}

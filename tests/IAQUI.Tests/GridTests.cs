@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>The monitor grid's jobs with simulated monitors docked, its dialogs answered as a user
-    /// would; the history grid; the setup screen.</summary>
+    /// would; the history grid; the setup screen and the main window's return from it.</summary>
     public class GridTests : IDisposable
     {
         readonly TestFolder _tf = new TestFolder();
@@ -254,6 +254,12 @@ namespace Tests
             string group = File.ReadAllText("group.csv");
             Assert.Contains("21.6", group);
             Assert.DoesNotContain("0.700", group);
+
+            // A folder the user may not write to: the export says so.
+            Reply("frmDataSelection", f => { Get<DataGridView>(f, "dgvItems").Rows[0].Cells[2].Value = true; Get<Button>(f, "btnOK").PerformClick(); });
+            Reply("DialogForm", f => SaveAs(f, "/sys/group.csv"));
+            Press(cub, "MultiExport");
+            Assert.Contains("/sys/group.csv", _messages.Last());
         }
 
         [Theory]
@@ -294,32 +300,98 @@ namespace Tests
             Assert.Equal(100.0, cub.CalSpan);
         }
 
-        [Fact]
-        public void FirmwareUpdateSendsTheDownloadedUpdate()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FirmwareOrRadioUpdateSendsTheDownloadedUpdateWithPollingHeldOff(bool radio)
         {
-            string dir = Path.Combine(Folders.UpdatesFolder, "CorvusFirmware", "9.0.0");
+            string dir = Path.Combine(Folders.UpdatesFolder, radio ? "CorvusRadio" : "CorvusFirmware", "9.0.0");
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "releasenotes.txt"), "new radio timing");
-            byte[] upgrader = Enumerable.Range(0, 4096).Select(i => (byte)(i * 7)).ToArray();
+            byte[] upgrader = Enumerable.Range(0, radio ? 65536 : 4096).Select(i => (byte)(i * 7)).ToArray();
             using (var zip = new Ionic.Zip.ZipFile())
             {
-                zip.AddEntry("C-upgrader.bin", upgrader);
-                zip.AddEntry("corvus.bin", Enumerable.Range(0, 9000).Select(i => (byte)i).ToArray());
-                zip.Save(Path.Combine(dir, "CorvusFirmware.zip"));
+                zip.AddEntry(radio ? "radioupgrader.bin" : "C-upgrader.bin", upgrader);
+                zip.AddEntry(radio ? "radio.bin" : "corvus.bin", Enumerable.Range(0, radio ? 100000 : 9000).Select(i => (byte)i).ToArray());
+                zip.Save(Path.Combine(dir, radio ? "CorvusRadio.zip" : "CorvusFirmware.zip"));
             }
-            IAQ cub = Start("Q00000000000000000A0B")[0];
+            IAQ cub = Start(radio ? "Q00000000000000000A0D" : "Q00000000000000000A0B")[0];
+            // The program reads its Updates folder when it starts.
+            Upgrade.UpgradeChecker.GetChecker().isNewVersionDownloaded(Upgrade.WSClient.TigerSoftwareType.CorvusRadio, new Version(0, 0));
             string notes = null, stage = null;
+            bool heldOff = false;
             Reply("frmRadioUpgrader", f =>
             {
+                heldOff = (bool)typeof(IAQGrid).GetField("_inhibit_refresh", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_grid);
                 Pump(() => Get<Button>(f, "btnClose").Enabled, 60);
                 notes = Get<TextBox>(f, "txtNotes").Text;
                 stage = Get<Label>(f, "lblStage").Text;
                 Get<Button>(f, "btnClose").PerformClick();
             });
-            Press(cub, "Update");
+            Press(cub, radio ? "UpdateRadio" : "Update");
+            Assert.True(heldOff);
             Assert.Contains("new radio timing", notes);
             Assert.Equal("Done", stage);
-            Assert.Equal(upgrader.Take(32), cub.Connection.ReadFlash(0x8000));
+            if (!radio)
+                Assert.Equal(upgrader.Take(32), cub.Connection.ReadFlash(0x8000));
+        }
+
+        [Fact]
+        public void AMasterDockedAgainHandlesItsNetworkEventsOnce()
+        {
+            IAQ cub = Start("Q00000000000000000A0E")[0];
+            Assert.True(cub.IsMaster);
+            string docked = Path.Combine("dock", cub.SerialNo), away = Path.Combine(_tf.Path, cub.SerialNo);
+            Reply("frmBadDisconnect", f => f.Close());
+            File.Move(docked, away);
+            Pump(() => !cub.Present);
+            File.Move(away, docked);
+            Pump(() => cub.Present);
+            DateTime settled = DateTime.Now.AddSeconds(3);
+            Pump(() => DateTime.Now > settled);
+            Delegate handlers = (Delegate)typeof(IAQ).GetField("__NetworkEventDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cub);
+            Assert.Single(handlers.GetInvocationList());
+        }
+
+        /// <summary>The main window, its grid initialised as its Load does; Load itself reads the entry
+        /// assembly, which the test host does not have.</summary>
+        class MainWindow : Form1
+        {
+            public static IAQGrid Grid(Form1 f) { return (IAQGrid)typeof(Form1).GetField("_iaqgrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f); }
+            protected override void OnLoad(EventArgs e) { Grid(this).Initialise(); }
+        }
+
+        [Fact]
+        public void ClosingSetupReturnsToTheTableItWasOpenedFrom()
+        {
+            UiThread();
+            const string serial = "Q00000000000000000A0F";
+            Directory.CreateDirectory(Folders.InstrumentFolder(serial, Group(serial)));
+            File.WriteAllBytes(Path.Combine("dock", serial), new byte[0]);
+            Form1 main = new MainWindow();
+            main.Show();
+            IAQGrid grid = MainWindow.Grid(main);
+            ToolStripButton table = (ToolStripButton)typeof(Form1).GetField("toolStripButtonTable", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            try
+            {
+                IAQ cub = IAQs.Get().GetIAQ(serial);
+                table.PerformClick();
+                typeof(IAQGrid).GetMethod("CubGrid_ButtonEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { cub, "Config" });
+                Control setup = main.Controls.Find("setup", true)[0];
+                Assert.True(setup.Visible);
+                // Undocking the monitor closes its setup page.
+                Reply("frmBadDisconnect", f => f.Close());
+                File.Move(Path.Combine("dock", serial), Path.Combine(_tf.Path, serial));
+                Pump(() => !setup.Visible && grid.Visible);
+                Assert.True(table.Checked);
+                SourceGrid.Grid rows = (SourceGrid.Grid)typeof(IAQGrid).GetField("grid1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+                Assert.True(rows.Rows[cub.GridRow].Height > 0); // the table lists the undocked monitor
+            }
+            finally
+            {
+                grid.Close();
+                main.Dispose();
+            }
         }
 
         [Fact]
@@ -355,6 +427,11 @@ namespace Tests
             button("MultiMap1");
             Assert.Equal(new[] { "chart Group " + cub.Group + ": " + cub.SerialNo + " T", "map " + cub.Group + ": " + cub.SerialNo + " PID T" }, _events);
             Assert.True(File.ReadAllLines("archive.csv").Length > 6);
+            // A folder the user may not write to: the export says so.
+            Reply("frmDataSelection", f => { Get<DataGridView>(f, "dgvItems").Rows[0].Cells[1].Value = true; Get<Button>(f, "btnOK").PerformClick(); });
+            Reply("DialogForm", f => SaveAs(f, "/sys/archive.csv"));
+            button("MultiExport1");
+            Assert.Contains("/sys/archive.csv", _messages.Last());
             button("MultiBin1");
             Assert.Contains(Language.Language.ConfirmDelete, _messages);
             Assert.Empty(Directory.GetDirectories(Folders.ArchiveFolder()));

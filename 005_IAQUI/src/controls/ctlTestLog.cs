@@ -249,8 +249,8 @@ namespace IAQUI.controls
         string log_filename;
         /// <summary>
         /// Runs on the UI thread once every 1000 ms. Each tick opens the file in append mode and
-        /// closes it again, so earlier runs into the same file are kept. Any failure stops polling
-        /// and resets the button text.
+        /// closes it again, so earlier runs into the same file are kept. Any failure stops polling,
+        /// shows the error and resets the button text.
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
@@ -264,8 +264,9 @@ namespace IAQUI.controls
                     sw.WriteLine(si.State.ToString());
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                AppendLine("Error: " + ex.Message);
                 timer1.Enabled = false;
                 btnLogLogState.Text = "Start logging state";
             }
