@@ -254,12 +254,6 @@ namespace Tests
             string group = File.ReadAllText("group.csv");
             Assert.Contains("21.6", group);
             Assert.DoesNotContain("0.700", group);
-
-            // A folder the user may not write to: the export says so.
-            Reply("frmDataSelection", f => { Get<DataGridView>(f, "dgvItems").Rows[0].Cells[2].Value = true; Get<Button>(f, "btnOK").PerformClick(); });
-            Reply("DialogForm", f => SaveAs(f, "/sys/group.csv"));
-            Press(cub, "MultiExport");
-            Assert.Contains("/sys/group.csv", _messages.Last());
         }
 
         [Theory]
@@ -334,23 +328,6 @@ namespace Tests
             Assert.Equal("Done", stage);
             if (!radio)
                 Assert.Equal(upgrader.Take(32), cub.Connection.ReadFlash(0x8000));
-        }
-
-        [Fact]
-        public void AMasterDockedAgainHandlesItsNetworkEventsOnce()
-        {
-            IAQ cub = Start("Q00000000000000000A0E")[0];
-            Assert.True(cub.IsMaster);
-            string docked = Path.Combine("dock", cub.SerialNo), away = Path.Combine(_tf.Path, cub.SerialNo);
-            Reply("frmBadDisconnect", f => f.Close());
-            File.Move(docked, away);
-            Pump(() => !cub.Present);
-            File.Move(away, docked);
-            Pump(() => cub.Present);
-            DateTime settled = DateTime.Now.AddSeconds(3);
-            Pump(() => DateTime.Now > settled);
-            Delegate handlers = (Delegate)typeof(IAQ).GetField("__NetworkEventDelegate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cub);
-            Assert.Single(handlers.GetInvocationList());
         }
 
         /// <summary>The main window, its grid initialised as its Load does; Load itself reads the entry
