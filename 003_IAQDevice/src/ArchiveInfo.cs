@@ -92,15 +92,23 @@ namespace IAQDevice
         }
 
         /// <summary>
-        /// The first call reads the whole file. _data is assigned before the read, so a failed read
-        /// leaves a partial cache that is never retried.
+        /// The first call reads the whole file. A failed read drops the partial cache, so the next
+        /// call reads again.
         /// </summary>
         public IData GetData(string serialNumber)
         {
             if (_data == null)
             {
                 _data = new List<DataStoreBlock>();
-                ReadDataFile();
+                try
+                {
+                    ReadDataFile();
+                }
+                catch
+                {
+                    _data = null;
+                    throw;
+                }
             }
 
             return _data.FirstOrDefault(f => f.SerialNumber == serialNumber);
@@ -125,7 +133,7 @@ namespace IAQDevice
 
             //just read data file in order as saved.  Combine any data with same serial number
 
-            using (FileStream stream = new FileStream(filename, FileMode.Open))
+            using (FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read))
             {
                 byte[] block = new byte[512];
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -225,11 +226,13 @@ namespace IAQDevice
 
             TimeSpan delta = new TimeSpan((long)(Interval * 1E7));
             _records = new List<DataStoreRecord>();
+            Minimum = null;
+            Maximum = null;
 
             while (csv.ReadNextRecord())
             {
                 // A further "Start Date" begins a new run. The caller then calls again, and this
-                // run's records are replaced.
+                // run's records and extremes are replaced.
                 if ("Start Date".Equals(csv[0]))
                     return false;
 
@@ -544,7 +547,7 @@ namespace IAQDevice
 
                     writer.Write(",");
 
-                    writer.Write(r.Humidity.ToString("#0.0"));
+                    writer.Write(r.Humidity.ToString("#0.0", CultureInfo.InvariantCulture));
                     writer.Write(",");
 
                     if (useunits)
@@ -556,7 +559,7 @@ namespace IAQDevice
                     writer.Write(r.GetPIDSignal());
                     writer.Write(",");
 
-                    writer.Write(r.Environment.Battery.ToString("#0.00"));
+                    writer.Write(r.Environment.Battery.ToString("#0.00", CultureInfo.InvariantCulture));
                     writer.WriteLine("");
                 }
             }

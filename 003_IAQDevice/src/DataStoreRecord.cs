@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using log4net;
@@ -50,13 +51,13 @@ namespace IAQDevice
             switch (units)
             {
                 case 0:
-                    return Pressure.ToString("#0.0");
+                    return Pressure.ToString("#0.0", CultureInfo.InvariantCulture);
                 case 1:
                     // Unit 1 is kPa: mBar divided by 10, e.g. 1013.2 mBar gives 101.32 kPa. Any
                     // other unit falls back to mBar.
-                    return (Pressure / 10.0).ToString("#0.00");
+                    return (Pressure / 10.0).ToString("#0.00", CultureInfo.InvariantCulture);
             }
-            return (Pressure).ToString("#0.0");
+            return (Pressure).ToString("#0.0", CultureInfo.InvariantCulture);
         }
 
         public double GetPressureValue(int units)
@@ -98,11 +99,11 @@ namespace IAQDevice
             switch ( units )
             {
                 case 0:
-                    return Temperature.ToString("#0.0");
+                    return Temperature.ToString("#0.0", CultureInfo.InvariantCulture);
                 case 1:
-                    return (((9.0 * Temperature) / 5.0) + 32.0).ToString("#0.0");
+                    return (((9.0 * Temperature) / 5.0) + 32.0).ToString("#0.0", CultureInfo.InvariantCulture);
             }
-            return Temperature.ToString("#0.0");
+            return Temperature.ToString("#0.0", CultureInfo.InvariantCulture);
         }
 
         public string GetTemperature(string units)
@@ -122,7 +123,7 @@ namespace IAQDevice
             if (_nopower)
                 return "Battery low";
 
-            return PIDSignal.ToString("#0.000");
+            return PIDSignal.ToString("#0.000", CultureInfo.InvariantCulture);
         }
 
         public double PIDSignal { get; private set; }
@@ -226,7 +227,7 @@ namespace IAQDevice
                 _nopower = true;
                 return;
             }
-            PIDSignal = Double.Parse(csv[5]);
+            PIDSignal = Double.Parse(csv[5], CultureInfo.InvariantCulture);
         }
     }
 

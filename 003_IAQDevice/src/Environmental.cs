@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using LumenWorks.Framework.IO.Csv;
 using Configuration;
 
@@ -99,15 +100,15 @@ namespace IAQDevice
         }
 
         /// <summary>
-        /// Column 5 is skipped. The values are parsed with the current culture and stored as raw
-        /// values, so an attached calibration is applied again on read.
+        /// Column 5 is skipped. The values are parsed with dot decimals, as the CSV is written, and
+        /// stored as raw values, so an attached calibration is applied again on read.
         /// </summary>
         private void DecodeCSV(CsvReader csv)
         {
-            Temperature = double.Parse(csv[2]);
-            Humidity = double.Parse(csv[3]);
-            Pressure = double.Parse(csv[4]);
-            Battery = double.Parse(csv[6]);
+            Temperature = double.Parse(csv[2], CultureInfo.InvariantCulture);
+            Humidity = double.Parse(csv[3], CultureInfo.InvariantCulture);
+            Pressure = double.Parse(csv[4], CultureInfo.InvariantCulture);
+            Battery = double.Parse(csv[6], CultureInfo.InvariantCulture);
             Current = 0;
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -286,10 +287,10 @@ namespace IAQDevice
                             bool data_written = false;
 
                             // An item stops contributing once its cursor passes its records or the
-                            // row time passes its own end time.
+                            // row time passes its own end time, rounded onto the row grid.
                             if (data_idx[idx] >= 0 &&
                                 data_idx[idx] < item.PlotData.Records.Count &&
-                                target_time <= item.PlotData.EndTime)
+                                target_time <= TimeUtils.RoundToNearestInterval(item.PlotData.EndTime, interval))
                             {
                                 readmore = true; // Only read more if this item is valid
 
@@ -313,7 +314,7 @@ namespace IAQDevice
                                     if (item.PlotHumidity)
                                     {
                                         sb.Append(",");
-                                        sb.Append(record.Humidity.ToString("#0.0"));
+                                        sb.Append(record.Humidity.ToString("#0.0", CultureInfo.InvariantCulture));
                                     }
                                     if (item.PlotPressure)
                                     {

@@ -559,6 +559,9 @@ namespace IAQDevice
 			// A value of 60 makes the next Refresh wrap the counter back to 0.
 			_refresh_timer = 60;
 
+			// Removed first, so an Arrived on the same connection (after a radio upgrade) adds them once.
+			Connection.NetworkEvent -= new IAQDev.NetworkEventDelegate(Connection_NetworkEvent);
+			Connection.NetworkTable -= new IAQDev.NetworkTableDelegate(Connection_NetworkTable);
 			Connection.NetworkEvent += new IAQDev.NetworkEventDelegate(Connection_NetworkEvent);
 			Connection.NetworkTable += new IAQDev.NetworkTableDelegate(Connection_NetworkTable);
 
@@ -596,6 +599,7 @@ namespace IAQDevice
 			{
 				_map = Connection.ReadNetworkMap();
 				_mapRefreshNeeded = false;
+				_slave_refresh_done = false;
 
 				List<IAQ> group = IAQs.Get().GetGroup(Group);
 
@@ -856,7 +860,8 @@ namespace IAQDevice
                     }
                     else
                     {
-                        // All slaves have been visited; _slave_refresh_done stops further passes.
+                        // All slaves have been visited; _slave_refresh_done stops further passes
+                        // until the unit docks again or its map is re-read.
                         if (next_slave >= _map.Entries.Count)
                         {
                             _slave_refresh_done = true;
@@ -1438,9 +1443,9 @@ namespace IAQDevice
             // versions, calibration and config.
             Thread.Sleep(11000);
 
-            this.Arrived();
-
             Connection.DebugReceivedEvent -= new Connector.DebugReceivedEventHandler(Connection_DebugReceivedEvent);
+
+            this.Arrived();
 
             progress.Progress("Done", 100, 100);
 
@@ -1752,9 +1757,11 @@ namespace IAQDevice
 				ExtraCubInfo info = new ExtraCubInfo(this);
 
 				XmlSerializer serializer = new XmlSerializer(typeof(ExtraCubInfo));
-				TextWriter textWriter = new StreamWriter(filename);
-				serializer.Serialize(textWriter, info);
-				textWriter.Close();
+				using (TextWriter textWriter = new StreamWriter(filename))
+				{
+					serializer.Serialize(textWriter, info);
+					textWriter.Close();
+				}
 			}
 			catch (Exception e)
 			{

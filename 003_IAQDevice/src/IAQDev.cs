@@ -109,13 +109,15 @@ namespace IAQDevice
 
         /// <summary>
         /// A failed send wakes the waiting caller with a one-byte payload of 0xff instead of
-        /// letting it wait out its full timeout. _error is not set here, so the caller goes on to
-        /// parse that single byte.
+        /// letting it wait out its full timeout. _error is set with code 0xff, so CheckError
+        /// raises it as a timeout.
         /// </summary>
         void _connector_MessageFailedEvent(DeviceMessage m)
         {
             _data = new byte[1];
             _data[0] = 0xff;
+            _error_code = 0xff;
+            _error = true;
             switch (m.Command)
             {
                 default:
@@ -440,8 +442,8 @@ namespace IAQDevice
             for (i = 0; i < 128; i++)
             {
                 byte[] b = ReadFlash((ushort)(32768 + i*32));
-                // Assumes every flash read returns at least 32 bytes. A one-byte failure payload
-                // makes Array.Copy throw.
+                // Assumes every flash read returns at least 32 bytes; a failed read throws in
+                // ReadFlash.
                 Array.Copy(b, 0, bn, i * 32, 32);
             }
             NetworkMap nm = new NetworkMap(bn);
@@ -1551,9 +1553,11 @@ namespace IAQDevice
             try
             {
                 XmlSerializer xmls = new XmlSerializer(typeof(ArchiveInfo));
-                TextWriter tw = new StreamWriter(filename);
-                xmls.Serialize(tw, info);
-                tw.Close();
+                using (TextWriter tw = new StreamWriter(filename))
+                {
+                    xmls.Serialize(tw, info);
+                    tw.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -1648,7 +1652,7 @@ namespace IAQDevice
                 catch(Exception ex)
                 {
                     log.Error(ex);
-                    e.Result = "No Data to download";
+                    throw;
                 }
             }
             else

@@ -21,10 +21,11 @@ namespace IAQDevice
         static IAQs _me = null;
 
         /// <summary>
-        /// Returns a copy, so callers can enumerate while arrivals add to the underlying list.
+        /// Returns a copy, taken under the lock that arrivals add under, so callers can enumerate
+        /// while arrivals add to the underlying list.
         /// </summary>
         public List<IAQ> TheIAQs { get
-        { return new List<IAQ>(_iaqs); } }
+        { lock (_iaqs) return new List<IAQ>(_iaqs); } }
 
         private IAQs()
         {
@@ -67,7 +68,7 @@ namespace IAQDevice
 
         public IAQ GetIAQ(string serialNo)
         {
-            foreach (IAQ c in _iaqs)
+            foreach (IAQ c in TheIAQs)
             {
                 // Exact, case-sensitive match; throws if serialNo is null. The first match wins if
                 // the list holds duplicates.
@@ -136,7 +137,7 @@ namespace IAQDevice
                 log.Debug("New iaq: " + serial_number);
                 //new cub
                 IAQ newone = new IAQ(serial_number);
-                _iaqs.Add(newone);
+                lock (_iaqs) _iaqs.Add(newone);
                 IAQArrived(newone, connection);
             }
             else
@@ -157,7 +158,7 @@ namespace IAQDevice
                 log.Debug("New iaq from master: " + serial_number);
                 //new cub
                 IAQ newone = new IAQ(master, serial_number);
-                _iaqs.Add(newone);
+                lock (_iaqs) _iaqs.Add(newone);
                 OnIAQEvent(new IAQEventArgs(newone, IAQEventArgs.Action.Arrived));
             }
         }

@@ -11,10 +11,14 @@ namespace Tests
     {
         static bool _started;
 
-        /// <summary>Docks a new monitor and waits until the program has it.</summary>
+        /// <summary>Docks a new monitor and waits until the program has it and has read it (its
+        /// Arrived event), so that nothing the test writes to it crosses the reading.</summary>
         public static IAQ Monitor()
         {
             string serial = "Q" + Guid.NewGuid().ToString("N").Substring(0, 20).ToUpperInvariant();
+            IAQ iaq = null;
+            IAQs.IAQEventHandler h = e => { if (e.TheAction == IAQEventArgs.Action.Arrived && e.TheIAQ.SerialNo == serial) iaq = e.TheIAQ; };
+            IAQs.Get().IAQEvent += h;
             Directory.CreateDirectory("dock");
             File.WriteAllBytes(Path.Combine("dock", serial), new byte[0]);
             if (!_started)
@@ -22,8 +26,8 @@ namespace Tests
                 _started = true;
                 IAQs.Get().Start();
             }
-            IAQ iaq = null;
-            Until(() => (iaq = IAQs.Get().GetIAQ(serial)) != null && iaq.Present);
+            Until(() => iaq != null);
+            IAQs.Get().IAQEvent -= h;
             return iaq;
         }
 

@@ -37,6 +37,27 @@ namespace Tests
         }
 
         [Fact]
+        public void MonitorsDockWhileAnotherThreadLooksThemUp()
+        {
+            using (new TestFolder())
+            {
+                Dock.Monitor();
+                Exception error = null;
+                bool stop = false;
+                Thread reader = new Thread(() =>
+                {
+                    try { while (!Volatile.Read(ref stop)) IAQs.Get().GetIAQ("Q0"); }
+                    catch (Exception e) { error = e; }
+                });
+                reader.Start();
+                for (int i = 0; i < 4; i++) Dock.Monitor();
+                Volatile.Write(ref stop, true);
+                reader.Join();
+                Assert.Null(error);
+            }
+        }
+
+        [Fact]
         public void WrittenConfigIsReadBackFromTheMonitor()
         {
             using (new TestFolder())
@@ -83,6 +104,32 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void MasterPollsTheSlaveBatteriesAgainWhenItsNetworkChanges()
+        {
+            using (new TestFolder())
+            {
+                IAQ master = Configure(Dock.Monitor(), "BAT1", true);
+                IAQ first = Configure(Dock.Monitor(), "BAT1", false);
+                IAQ second = Configure(Dock.Monitor(), "BAT1", false);
+                Dock.Move(first, Path.Combine("dock", "radio"));
+                Dock.Until(() => { master.Refresh(); return master.HasSlaves; });
+                var polled = new List<string>();
+                Action poll = () =>
+                {
+                    master.Refresh();
+                    RemoteBatteryData b = master.RefreshSlaves();
+                    if (b != null) polled.Add(b.Uid);
+                };
+                Dock.Until(() => { poll(); return polled.Count > 0; });
+                poll();   // past the last slave: the pass is done
+                Assert.Equal(new[] { first.SerialNo }, polled);
+
+                Dock.Move(second, Path.Combine("dock", "radio"));
+                Dock.Until(() => { poll(); return polled.Contains(second.SerialNo); });
+            }
+        }
+
         static void Log(IAQ iaq, int seconds)
         {
             iaq.Connection.WriteLogState(new LogState { Interval = (ushort)seconds });
@@ -90,11 +137,11 @@ namespace Tests
             Assert.True(iaq.IsLogging);
         }
 
-        static string Download(IAQ iaq)
+        static string Download(IAQ iaq, string name = null)
         {
             string result = null;
             iaq.Connection.DownloadComplete += r => result = r;
-            iaq.Connection.Download(" " + DateTime.Now.ToString("yyyyMMdd HHmmss") + ".csv", new DockJobTests(), iaq.IAQConfig);
+            iaq.Connection.Download(name ?? " " + DateTime.Now.ToString("yyyyMMdd HHmmss") + ".csv", new DockJobTests(), iaq.IAQConfig);
             Dock.Until(() => result != null);
             return result;
         }
@@ -155,6 +202,23 @@ namespace Tests
                 iaq.ClearStore();
                 Assert.Equal(0u, iaq.Connection.ReadStoreInfo().StoreUsed);
                 Assert.Equal("No Data to download", Download(iaq));
+            }
+        }
+
+        [Fact]
+        public void DownloadWhoseCsvCannotBeWrittenReportsTheFailure()
+        {
+            using (new TestFolder())
+            {
+                IAQ iaq = Dock.Monitor();
+                Log(iaq, 1);
+                Thread.Sleep(2000);
+                iaq.StopLogging();
+                // A folder stands where the log's CSV is to be written.
+                Directory.CreateDirectory(Path.Combine(Configuration.Folders.InstrumentFolder(iaq.SerialNo, iaq.Group), iaq.SerialNo + " log.csv"));
+                string result = Download(iaq, " log.csv");
+                Assert.NotEqual("No Data to download", result);
+                Assert.NotEqual("Downloaded", result);
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using IAQDevice;
 using Utilities;
 using Xunit;
@@ -131,6 +133,68 @@ namespace Tests
                 Assert.Equal("Lamp fail", back.Records[1].GetPIDSignal());
                 Assert.Equal(0.5, back.Minimum.PIDSignal);
                 Assert.Equal(2000, back.Maximum.PIDSignal);
+            }
+        }
+
+        [Fact]
+        public void CsvWithTwoRunsKeepsTheLaterRunAndItsExtremes()
+        {
+            using (new TestFolder())
+            {
+                const string csv = "runs.csv";
+                new DataStoreBlock(Sector(DataStoreBlock.START_OF_HEADER, Start, Packing.PackValue(5000), Packing.PackValue(0.1)))
+                    .WriteToCSV(csv, new Config(), false);
+                new DataStoreBlock(Sector(DataStoreBlock.START_OF_HEADER, Start.AddDays(1), Packing.PackValue(2), Packing.PackValue(3)))
+                    .WriteToCSV(csv, new Config(), false);
+
+                DataStoreBlock back = new DataStoreBlock(csv);
+                Assert.Equal(new[] { 2.0, 3.0 }, back.Records.Select(r => r.PIDSignal));
+                Assert.Equal(2.0, back.Minimum.PIDSignal);
+                Assert.Equal(3.0, back.Maximum.PIDSignal);
+            }
+        }
+
+        /// <summary>On a machine whose numbers have a decimal comma the CSV still holds dot decimals and reads back.</summary>
+        [Fact]
+        public void StoreCsvReadsBackOnACommaDecimalMachine()
+        {
+            using (new TestFolder())
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    const string csv = "de.csv";
+                    new DataStoreBlock(Sector(DataStoreBlock.START_OF_HEADER, Start, Packing.PackValue(100.25)))
+                        .WriteToCSV(csv, new Config(), false);
+                    DataStoreRecord r = new DataStoreBlock(csv).Records.Single();
+                    Assert.Equal(new[] { 100.25, 21.5, 45.0, 1013.2, 4.0 },
+                        new[] { r.PIDSignal, r.Environment.Temperature, r.Humidity, r.Environment.Pressure, r.Environment.Battery }.Select(v => Math.Round(v, 2)));
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
+
+        /// <summary>An archived monitor's two sectors: the last record, 12:04:30, rounds to the 12:05 row.</summary>
+        [Fact]
+        public void GroupExportKeepsTheLastRecordThatRoundsUpPastItsEnd()
+        {
+            using (var dir = new TestFolder())
+            {
+                byte[] data = Sector(DataStoreBlock.START_OF_HEADER, Start, 1, 2, 3)
+                    .Concat(Sector(DataStoreBlock.START_OF_CONTHEADER, Start.AddMinutes(3), 4, 5)).ToArray();
+                File.WriteAllBytes(Path.Combine(dir.Path, "data.bin"), data);
+                ArchiveInfo archive = new ArchiveInfo("G1") { FilePath = dir.Path };
+                archive.AddCorvus(Serial);
+                archive.Corvi[0].PlotPID = true;
+                DataStoreRecord last = ((DataStoreBlock)archive.GetData(Serial)).Records.Last();
+
+                string csv = Path.Combine(dir.Path, "group.csv");
+                ExportUtilities.ExportGroupCSV(csv, archive.Corvi.Cast<IPlottableItem>().ToList());
+                Assert.Contains("\"" + last.TimeStamp.ToShortDateString() + "\",12:05," + last.GetPIDSignal(), File.ReadAllLines(csv));
             }
         }
 
