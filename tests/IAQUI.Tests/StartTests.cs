@@ -20,9 +20,9 @@ namespace Tests
                 // The update check goes to a closed port on this machine.
                 File.WriteAllText(Path.Combine(tf.Path, "options.ini"), "[Servers]\r\nLicence=http://127.0.0.1:9/T1WS.asmx\r\n");
 
-                // tests/IAQUI.Tests/bin/<configuration>/net48 -> 002_IAQ/bin/<configuration>/net48
+                // tests/IAQUI.Tests/bin/<configuration>/net48 -> IAQ/bin/<configuration>/net48
                 DirectoryInfo bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
-                string exe = Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "002_IAQ", "bin", bin.Parent.Name, "net48", "IAQ.exe");
+                string exe = Path.Combine(bin.Parent.Parent.Parent.Parent.Parent.FullName, "IAQ", "bin", bin.Parent.Name, "net48", "IAQ.exe");
                 ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\"") { WorkingDirectory = tf.Path, UseShellExecute = false };
                 psi.EnvironmentVariables["PWD"] = tf.Path;
                 string log = Path.Combine(tf.Path, "IAQDebug.txt"), text = "";
