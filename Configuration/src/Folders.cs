@@ -61,7 +61,7 @@ namespace Configuration
     /// <summary>
     /// Files used to download firmware to cubs
     /// </summary>
-    public static string FirmareUpdatesFolder
+    public static string FirmwareUpdatesFolder
     {
       get
       {
