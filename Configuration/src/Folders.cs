@@ -136,8 +136,7 @@ namespace Configuration
     {
       string currentFolder = System.Environment.CurrentDirectory;
       string iniFile = System.IO.Path.Combine(currentFolder, "options.ini");
-      string lastgroup = IniFile.IniReadString(iniFile, "Setting", "Group", "Group0");
-      return lastgroup;
+      return IniFile.IniReadString(iniFile, "Setting", "Group", "Group0");
     }
     public static void SetLastGroup(string group)
     {
