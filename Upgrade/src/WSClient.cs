@@ -45,8 +45,8 @@ namespace Upgrade
 		private T1WSSoapClient GetWebService()
 		{
 			string licenceServer = Configuration.IniFile.IniReadString(Configuration.Folders.OptionsIniFile, "Servers", "Licence", "http://service.vendor.example/T1WS/T1WS.asmx");
-			string S2 = Configuration.IniFile.IniReadString(Configuration.Folders.OptionsIniFile, "Servers", "Test", "false");
-			if ("true".Equals(S2))
+			string test = Configuration.IniFile.IniReadString(Configuration.Folders.OptionsIniFile, "Servers", "Test", "false");
+			if ("true".Equals(test))
 			{
 				useTest = true;
 			}
