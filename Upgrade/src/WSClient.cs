@@ -71,26 +71,21 @@ namespace Upgrade
 		public System.Xml.XmlNode CheckSoftwareUpdate(int type)
 		{
 			_T1WS = GetWebService();
-			System.Xml.XmlNode t;
 			if (useTest)
 			{
-				t = _T1WS.GetBetaSoftware(type);
-				return t;
+				return _T1WS.GetBetaSoftware(type);
 			}
-			t = _T1WS.GetLatestSoftware(type);
-			return t;
+			return _T1WS.GetLatestSoftware(type);
 		}
 		public System.Xml.XmlNode CheckTigerPCUpdate()
 		{
 			_T1WS = GetWebService();
-			System.Xml.XmlNode t = _T1WS.GetLatestTigerPC();
-			return t;
+			return _T1WS.GetLatestTigerPC();
 		}
 		public System.Xml.XmlNode CheckTigerFirmwareUpdate()
 		{
 			_T1WS = GetWebService();
-			System.Xml.XmlNode t = _T1WS.GetLatestTigerFirmware();
-			return t;
+			return _T1WS.GetLatestTigerFirmware();
 		}
 	}
 }
