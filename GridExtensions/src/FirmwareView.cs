@@ -176,7 +176,7 @@ namespace GridExtensions {
                         
                         // Also enabled when newer application software has been downloaded, so the
                         // user can reach the install path.
-                        UpgradeDetail ud0 = UpgradeChecker.GetChecker().isNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
+                        UpgradeDetail ud0 = UpgradeChecker.GetChecker().GetNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
                         if(ud0!=null) { 
                             return true;   // new software version could be installed - Old software cannot install new firmware
                         }

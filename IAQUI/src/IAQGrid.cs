@@ -982,7 +982,7 @@ namespace IAQUI
                 {
                     // If a newer PC application is already downloaded, it is started and this
                     // application exits before the device is upgraded.
-                    UpgradeDetail detail = UpgradeChecker.GetChecker().isNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusPC, new Version(Application.ProductVersion));
+                    UpgradeDetail detail = UpgradeChecker.GetChecker().GetNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusPC, new Version(Application.ProductVersion));
                     if (detail != null)
                     {
                         log.Debug("Upgrading CorvusPC to " + detail.version.ToString());

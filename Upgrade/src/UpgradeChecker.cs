@@ -81,7 +81,7 @@ namespace Upgrade
 					_upgrades.Sort();
 			}
 		}
-		public UpgradeDetail isNewVersionDownloaded(WSClient.TigerSoftwareType type,Version current)
+		public UpgradeDetail GetNewVersionDownloaded(WSClient.TigerSoftwareType type,Version current)
 		{
 			ReadUpgradesFolders();
 			return GetNewVersion(type, current);

@@ -311,7 +311,7 @@ namespace Tests
             }
             IAQ cub = Start(radio ? "Q00000000000000000A0D" : "Q00000000000000000A0B")[0];
             // The program reads its Updates folder when it starts.
-            Upgrade.UpgradeChecker.GetChecker().isNewVersionDownloaded(Upgrade.WSClient.TigerSoftwareType.CorvusRadio, new Version(0, 0));
+            Upgrade.UpgradeChecker.GetChecker().GetNewVersionDownloaded(Upgrade.WSClient.TigerSoftwareType.CorvusRadio, new Version(0, 0));
             string notes = null, stage = null;
             bool heldOff = false;
             Reply("frmRadioUpgrader", f =>

@@ -127,7 +127,7 @@ namespace Tests
                 Assert.True(File.Exists(Path.Combine(updates, "CorvusFirmware", "firmware.bin")));
                 Assert.False(File.Exists(Path.Combine(updates, "CorvusFirmware", "firmware.zip")));
 
-                UpgradeDetail pc = UpgradeChecker.GetChecker().isNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusPC, new Version(1, 0));
+                UpgradeDetail pc = UpgradeChecker.GetChecker().GetNewVersionDownloaded(WSClient.TigerSoftwareType.CorvusPC, new Version(1, 0));
                 Assert.Equal(new Version(1, 2, 0, 0), pc.version);
                 Assert.Equal("notes 1.2.0.0", pc.ReleaseNotes);
                 UpgradeDetail firmware = UpgradeChecker.GetChecker().GetNewVersion(WSClient.TigerSoftwareType.CorvusFirmware, new Version(1, 0));
