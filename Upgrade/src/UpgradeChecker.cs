@@ -186,7 +186,7 @@ namespace Upgrade
 					_newversion.ExtractFirmwares();
 				}
 			}
-			OnNewVersionDownloadedEvent((UpgradeDetail)e.UserState);
+			OnNewVersionDownloadedEvent(_newversion);
 		}
 		public delegate void NewVersionDownloadedEventHandler(UpgradeDetail detail);
 		public event NewVersionDownloadedEventHandler NewVersionDownloadedEvent;
