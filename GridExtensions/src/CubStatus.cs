@@ -20,7 +20,7 @@ namespace GridExtensions {
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.PictureBox pictureBox1;
         private Bitmap _bitmapDock;
-        private Bitmap _bitmapCub;
+        private Bitmap _bitmapAbsent;
         private Bitmap _bitmapMaster;
         private bool _flash;
 
@@ -36,7 +36,7 @@ namespace GridExtensions {
                     TheCub.PresentEvent -= new IAQ.PresentEventDelegate(_theCub_PresentEvent);
                 }
                 _bitmapDock.Dispose();
-                _bitmapCub.Dispose();
+                _bitmapAbsent.Dispose();
                 _bitmapMaster.Dispose();
             }
             base.Dispose(disposing);
@@ -120,7 +120,7 @@ namespace GridExtensions {
             Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("GridExtensions.images.Corvus unit.gif");
             _bitmapDock = new System.Drawing.Bitmap(stream);
             stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("GridExtensions.images.Corvus no unit.gif");
-            _bitmapCub = new System.Drawing.Bitmap(stream);
+            _bitmapAbsent = new System.Drawing.Bitmap(stream);
             stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("GridExtensions.images.Corvus master unit.gif");
             _bitmapMaster = new System.Drawing.Bitmap(stream);
 
@@ -164,7 +164,7 @@ namespace GridExtensions {
                 return;
             }
 
-            pictureBox1.Image = _bitmapCub;
+            pictureBox1.Image = _bitmapAbsent;
         }
 
         /// <summary>
@@ -178,8 +178,8 @@ namespace GridExtensions {
         public override SizeF Measure(System.Drawing.Graphics g) {
             // Sized from the absent-instrument image, so all three images are expected to share
             // its size.
-            Size s = _bitmapCub.Size;
-            return new SizeF(s.Width+4, _bitmapCub.Size.Height);
+            Size s = _bitmapAbsent.Size;
+            return new SizeF(s.Width+4, _bitmapAbsent.Size.Height);
         }
         
 
