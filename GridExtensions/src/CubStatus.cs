@@ -192,7 +192,7 @@ namespace GridExtensions {
             }
         }
 
-        private ButtonEventHandler h;
+        private ButtonEventHandler _buttonEventHandlers;
 
         /// <summary>
         /// Add and remove are synchronized, so subscribers can change from other threads.
@@ -200,11 +200,11 @@ namespace GridExtensions {
         public event ButtonEventHandler ButtonEvent {
             [MethodImpl(MethodImplOptions.Synchronized)]
             add {
-                h += value;
+                _buttonEventHandlers += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove {
-                h -= value;
+                _buttonEventHandlers -= value;
             }
         }
 
