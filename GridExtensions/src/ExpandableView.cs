@@ -764,7 +764,7 @@ namespace GridExtensions
         /// Only visible buttons can be hit. Layout comes from the last SizeButtons call, that is,
         /// from Measure.
         /// </summary>
-        private GridButton IsButtonHit(Point p)
+        private GridButton GetButtonAt(Point p)
         {
             foreach (GridButton gb in _buttons)
             {
@@ -788,7 +788,7 @@ namespace GridExtensions
             // button, and only if that button is enabled.
             if (e.Button == MouseButtons.Left && !_progressing)
             {
-                GridButton gb = IsButtonHit(e.Location);
+                GridButton gb = GetButtonAt(e.Location);
 
                 if (gb != null)
                 {
@@ -805,7 +805,7 @@ namespace GridExtensions
 
             if (e.Button == MouseButtons.Left && !_progressing)
             {
-                GridButton gb = IsButtonHit(e.Location);
+                GridButton gb = GetButtonAt(e.Location);
                 if (gb != null)
                 {
                     using (Graphics g = CreateGraphics()) DrawButton(g, gb, false);
@@ -1133,7 +1133,7 @@ namespace GridExtensions
                 foreach (GridButton gb in _buttons)
                 {
                     // On a non-master, Multi* buttons are hidden and not drawn. Because
-                    // IsButtonHit skips invisible buttons, they cannot be clicked.
+                    // GetButtonAt skips invisible buttons, they cannot be clicked.
                     if (gb.ID.StartsWith("Multi"))
                     {
                         gb.Visible = false;
