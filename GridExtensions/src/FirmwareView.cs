@@ -176,8 +176,8 @@ namespace GridExtensions {
                         
                         // Also enabled when newer application software has been downloaded, so the
                         // user can reach the install path.
-                        UpgradeDetail ud0 = UpgradeChecker.GetChecker().isNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
-                        if(ud0!=null) { 
+                        UpgradeDetail newSoftware = UpgradeChecker.GetChecker().isNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
+                        if(newSoftware!=null) { 
                             return true;   // new software version could be installed - Old software cannot install new firmware
                         }
                         
