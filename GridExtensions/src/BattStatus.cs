@@ -124,7 +124,7 @@ namespace GridExtensions
         }
         #endregion
 
-        #region SafeRefres
+        #region SafeRefresh
         private delegate void SafeRefreshDelegate();
         /// <summary>
         /// Battery and present events can arrive on a device thread, so painting is passed back to

@@ -67,7 +67,7 @@ namespace GridExtensions
         }
         #endregion
 
-        #region SafeRefres
+        #region SafeRefresh
         private delegate void SafeRefreshDelegate();
         /// <summary>
         /// Log state events may come from another thread; button visibility and painting both run

@@ -68,7 +68,7 @@ namespace GridExtensions
         }
         #endregion
 
-        #region SafeRefres
+        #region SafeRefresh
         private delegate void SafeRefreshDelegate();
         private void SafeRefresh()
         {

@@ -99,7 +99,7 @@ namespace GridExtensions
         }
         #endregion
 
-        #region SafeRefres
+        #region SafeRefresh
         private delegate void SafeRefreshDelegate();
         /// <summary>
         /// Device events can be raised off the UI thread; Refresh must run on the thread that owns
