@@ -251,7 +251,7 @@ namespace GridExtensions
 
             // Level is a percentage of the bar width, e.g. level 45 on a 60 px bar fills 27 px;
             // the multiply comes first so integer division does not round to zero.
-            r.Width = (level * (int)r.Width) / 100;
+            r.Width = (level * r.Width) / 100;
             // The fill is inset one pixel so the black outline stays visible.
             r.X += 1;
             r.Y += 1;

@@ -145,7 +145,7 @@ namespace GridExtensions
             textFormat.Trimming = StringTrimming.None;
             textFormat.FormatFlags = StringFormatFlags.NoWrap;
             // The serial number takes the lower half of the cell.
-            RectangleF textRect = new RectangleF((float)r.X, (float)r.Y + (r.Height / 2), (float)r.Width, (float)r.Height / 2);
+            RectangleF textRect = new RectangleF(r.X, r.Y + (r.Height / 2), r.Width, (float)r.Height / 2);
             using (Brush serial = new SolidBrush(c)) g.DrawString(TheCub.SerialNo, this.Font, serial, textRect, textFormat);
 
 
@@ -153,7 +153,7 @@ namespace GridExtensions
             /* Draw the name */
             int x;
             int y;
-            x = r.X + (int)_bitmapDock.Width + 4;
+            x = r.X + _bitmapDock.Width + 4;
             // The name box is centred in the upper half, e.g. a 58 px cell with 13 px text gives y
             // = 8, then 1 px up.
             y = (int)(r.Y + (r.Height / 2 - stringFsize.Height) / 2);
