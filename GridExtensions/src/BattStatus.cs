@@ -190,8 +190,7 @@ namespace GridExtensions
         {
             using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12))
             {
-                SizeF sizeF = g.MeasureString("XXXXX", font);
-                return sizeF;
+                return g.MeasureString("XXXXX", font);
             }
 
         }

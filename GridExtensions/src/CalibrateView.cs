@@ -115,7 +115,6 @@ namespace GridExtensions {
                 x += button.ClientRectangle.Width;
                 x += 4;
             }
-            string caldate;
             SizeF size = g.MeasureString("88-88-8888", Font);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Near;
@@ -127,8 +126,7 @@ namespace GridExtensions {
             // A valid calibration shows the date on the top half and the time on the bottom half.
             if(TheCub.IsCalValid) {
                 rect = new RectangleF(x, y, r.Width - x, r.Height / 2);
-                caldate = TheCub.CalibrationDate.ToShortDateString();
-                g.DrawString(caldate, Font, Brushes.Black, rect, sf);
+                g.DrawString(TheCub.CalibrationDate.ToShortDateString(), Font, Brushes.Black, rect, sf);
 
                 rect = new RectangleF(x, y + r.Height / 2, r.Width - x, r.Height / 2);
                 g.DrawString(TheCub.CalibrationDate.ToShortTimeString(), Font, Brushes.Black, rect, sf);

@@ -178,8 +178,7 @@ namespace GridExtensions {
         public override SizeF Measure(System.Drawing.Graphics g) {
             // Sized from the absent-instrument image, so all three images are expected to share
             // its size.
-            Size s = _bitmapAbsent.Size;
-            return new SizeF(s.Width+4, _bitmapAbsent.Size.Height);
+            return new SizeF(_bitmapAbsent.Size.Width+4, _bitmapAbsent.Size.Height);
         }
         
 

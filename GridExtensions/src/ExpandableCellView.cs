@@ -26,8 +26,7 @@ namespace GridExtensions {
         }
         
         protected override SizeF OnMeasureContent(DevAge.Drawing.MeasureHelper measure, System.Drawing.SizeF maxSize) {
-            SizeF s = TheControl.Measure(measure.Graphics);
-            return s;
+            return TheControl.Measure(measure.Graphics);
         }
 
 

@@ -1241,9 +1241,7 @@ namespace GridExtensions
             }
             else
             {
-                SizeF size = base.Measure(g);
-
-                return size;
+                return base.Measure(g);
             }
         }
 

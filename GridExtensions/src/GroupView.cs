@@ -154,9 +154,7 @@ namespace GridExtensions
         public override System.Drawing.SizeF Measure(Graphics g)
         {
             SizeF sizeF = g.MeasureString(" - " + this.Text, this.Font);
-            Rectangle r = new Rectangle();
-
-            r = this.ClientRectangle;
+            Rectangle r = this.ClientRectangle;
 
             SizeF sizeButtons = SizeButtons(g, r);
             sizeF.Height = sizeButtons.Height + 8; // add a bit of a gap

@@ -173,8 +173,7 @@ namespace GridExtensions
         /// </summary>
         public override System.Drawing.SizeF Measure(Graphics g)
         {
-            System.Drawing.SizeF sizeF = new SizeF(connected.Size.Width, connected.Size.Height);
-            return sizeF;
+            return new SizeF(connected.Size.Width, connected.Size.Height);
         }
         #endregion
 
