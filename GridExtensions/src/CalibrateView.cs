@@ -115,7 +115,6 @@ namespace GridExtensions {
                 x += button.ClientRectangle.Width;
                 x += 4;
             }
-            SizeF size = g.MeasureString("88-88-8888", Font);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Near;
             sf.LineAlignment = StringAlignment.Center;

@@ -1145,7 +1145,6 @@ namespace GridExtensions
                 }
             }
 
-            int top = r.Y;
             int left = r.X + 4;
 
             // The date text starts after every button's width, hidden ones included, so the text
@@ -1156,7 +1155,6 @@ namespace GridExtensions
                 left += 4;
             }
         
-            SizeF sz = g.MeasureString("88-88-8888", Font);
             StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Near;
             format.LineAlignment = StringAlignment.Center;
@@ -1256,7 +1254,6 @@ namespace GridExtensions
 
             if (!_progressing)
             {
-                uint sz = (uint)g.MeasureString("Bump Test", Font).Height;
                 // Relies on buttonBottom from the last SizeButtons call in Measure. The peak line
                 // is drawn just below the button row.
                 float ypos = r.Y + buttonBottom;

@@ -106,7 +106,6 @@ namespace GridExtensions {
                 x += 4;
             }
 
-            SizeF size = g.MeasureString("88-88-8888", Font);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Near;
             sf.LineAlignment = StringAlignment.Center;
