@@ -124,7 +124,7 @@ namespace GridExtensions
         }
         #endregion
 
-        #region SafeRefres
+        #region SafeRefresh
         private delegate void SafeRefreshDelegate();
         /// <summary>
         /// Battery and present events can arrive on a device thread, so painting is passed back to
@@ -190,8 +190,7 @@ namespace GridExtensions
         {
             using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 12))
             {
-                SizeF sizeF = g.MeasureString("XXXXX", font);
-                return sizeF;
+                return g.MeasureString("XXXXX", font);
             }
 
         }
@@ -251,7 +250,7 @@ namespace GridExtensions
 
             // Level is a percentage of the bar width, e.g. level 45 on a 60 px bar fills 27 px;
             // the multiply comes first so integer division does not round to zero.
-            r.Width = (level * (int)r.Width) / 100;
+            r.Width = (level * r.Width) / 100;
             // The fill is inset one pixel so the black outline stays visible.
             r.X += 1;
             r.Y += 1;

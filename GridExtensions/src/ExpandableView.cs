@@ -764,7 +764,7 @@ namespace GridExtensions
         /// Only visible buttons can be hit. Layout comes from the last SizeButtons call, that is,
         /// from Measure.
         /// </summary>
-        private GridButton IsButtonHit(Point p)
+        private GridButton GetButtonAt(Point p)
         {
             foreach (GridButton gb in _buttons)
             {
@@ -788,7 +788,7 @@ namespace GridExtensions
             // button, and only if that button is enabled.
             if (e.Button == MouseButtons.Left && !_progressing)
             {
-                GridButton gb = IsButtonHit(e.Location);
+                GridButton gb = GetButtonAt(e.Location);
 
                 if (gb != null)
                 {
@@ -805,7 +805,7 @@ namespace GridExtensions
 
             if (e.Button == MouseButtons.Left && !_progressing)
             {
-                GridButton gb = IsButtonHit(e.Location);
+                GridButton gb = GetButtonAt(e.Location);
                 if (gb != null)
                 {
                     using (Graphics g = CreateGraphics()) DrawButton(g, gb, false);
@@ -1133,7 +1133,7 @@ namespace GridExtensions
                 foreach (GridButton gb in _buttons)
                 {
                     // On a non-master, Multi* buttons are hidden and not drawn. Because
-                    // IsButtonHit skips invisible buttons, they cannot be clicked.
+                    // GetButtonAt skips invisible buttons, they cannot be clicked.
                     if (gb.ID.StartsWith("Multi"))
                     {
                         gb.Visible = false;
@@ -1145,7 +1145,6 @@ namespace GridExtensions
                 }
             }
 
-            int top = r.Y;
             int left = r.X + 4;
 
             // The date text starts after every button's width, hidden ones included, so the text
@@ -1156,7 +1155,6 @@ namespace GridExtensions
                 left += 4;
             }
         
-            SizeF sz = g.MeasureString("88-88-8888", Font);
             StringFormat format = new StringFormat();
             format.Alignment = StringAlignment.Near;
             format.LineAlignment = StringAlignment.Center;
@@ -1241,9 +1239,7 @@ namespace GridExtensions
             }
             else
             {
-                SizeF size = base.Measure(g);
-
-                return size;
+                return base.Measure(g);
             }
         }
 
@@ -1258,7 +1254,6 @@ namespace GridExtensions
 
             if (!_progressing)
             {
-                uint sz = (uint)g.MeasureString("Bump Test", Font).Height;
                 // Relies on buttonBottom from the last SizeButtons call in Measure. The peak line
                 // is drawn just below the button row.
                 float ypos = r.Y + buttonBottom;

@@ -106,7 +106,6 @@ namespace GridExtensions {
                 x += 4;
             }
 
-            SizeF size = g.MeasureString("88-88-8888", Font);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Near;
             sf.LineAlignment = StringAlignment.Center;
@@ -176,8 +175,8 @@ namespace GridExtensions {
                         
                         // Also enabled when newer application software has been downloaded, so the
                         // user can reach the install path.
-                        UpgradeDetail ud0 = UpgradeChecker.GetChecker().GetNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
-                        if(ud0!=null) { 
+                        UpgradeDetail newSoftware = UpgradeChecker.GetChecker().GetNewVersionDownloaded( TigerSoftwareType.CorvusPC, new Version(System.Windows.Forms.Application.ProductVersion));
+                        if(newSoftware!=null) { 
                             return true;   // new software version could be installed - Old software cannot install new firmware
                         }
                         

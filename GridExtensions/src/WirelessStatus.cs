@@ -99,7 +99,7 @@ namespace GridExtensions
         }
         #endregion
 
-        #region SafeRefres
+        #region SafeRefresh
         private delegate void SafeRefreshDelegate();
         /// <summary>
         /// Device events can be raised off the UI thread; Refresh must run on the thread that owns
@@ -173,8 +173,7 @@ namespace GridExtensions
         /// </summary>
         public override System.Drawing.SizeF Measure(Graphics g)
         {
-            System.Drawing.SizeF sizeF = new SizeF(connected.Size.Width, connected.Size.Height);
-            return sizeF;
+            return new SizeF(connected.Size.Width, connected.Size.Height);
         }
         #endregion
 
