@@ -528,13 +528,13 @@ namespace IAQUI
 
                 // For example "C:\img\radio.bin" gives the folder "C:\img" and the file name
                 // "radio.bin".
-                RadioFullPath = System.IO.Path.GetDirectoryName(_radioPath);
+                RadioFolder = System.IO.Path.GetDirectoryName(_radioPath);
                 RadioFilename = System.IO.Path.GetFileName(_radioPath);
                 IsRadioValid = true;
             }
         }
         public string RadioReleaseNotes { get; set; }
-        public string RadioFullPath { get; private set; }
+        public string RadioFolder { get; private set; }
         public string RadioFilename { get; private set; }
         public bool IsRadioValid { get; private set; }
 
@@ -549,13 +549,13 @@ namespace IAQUI
             {
                 _firmwarePath = value;
 
-                FirmwareFullPath = System.IO.Path.GetDirectoryName(_firmwarePath);
+                FirmwareFolder = System.IO.Path.GetDirectoryName(_firmwarePath);
                 FirmwareFilename = System.IO.Path.GetFileName(_firmwarePath);
                 IsFirmwareValid = true;
             }
         }
         public string FirmwareReleaseNotes { get; set; }
-        public string FirmwareFullPath { get; private set; }
+        public string FirmwareFolder { get; private set; }
         public string FirmwareFilename { get; private set; }
         public bool IsFirmwareValid { get; private set; }
 

@@ -34,11 +34,11 @@ namespace IAQUI
         {
             if (data.IsRadioValid)
             {
-                _jobs.Add(new RadioUpgradeInfo(iaq, data.RadioFullPath, data.RadioFilename, iaq, true, data.RadioReleaseNotes));
+                _jobs.Add(new RadioUpgradeInfo(iaq, data.RadioFolder, data.RadioFilename, iaq, true, data.RadioReleaseNotes));
             }
             if (data.IsFirmwareValid)
             {
-                _jobs.Add(new RadioUpgradeInfo(iaq, data.FirmwareFullPath, data.FirmwareFilename, iaq, false, data.FirmwareReleaseNotes));
+                _jobs.Add(new RadioUpgradeInfo(iaq, data.FirmwareFolder, data.FirmwareFilename, iaq, false, data.FirmwareReleaseNotes));
             }
             Run(iaq);
         }
