@@ -122,7 +122,7 @@ namespace IAQUI
         public event MapGroupEventHandler MapGroupEvent;
         /// <summary>
         /// The text is a command name followed directly by the grid row number. The grid row is one
-        /// more than the archive index, hence the repeated beak - 1. Parse errors and bad indices
+        /// more than the archive index, hence the repeated row - 1. Parse errors and bad indices
         /// end in the outer catch and are logged.
         /// </summary>
         void ArchiveGrid_ButtonEvent(IAQDevice.IAQ cub, string text)
@@ -135,15 +135,15 @@ namespace IAQUI
                     fds.OneColumnOnly = false;
                     // 11 is the length of "MultiExport", so the rest of the text is the row
                     // number. The other branches use 9, 8 and 8 in the same way.
-                    var beak = Int32.Parse(text.Substring(11));
-                    fds.Items = _archive.Info[beak - 1].Corvi.ConvertAll<IPlottableItem>(x => x);
+                    var row = Int32.Parse(text.Substring(11));
+                    fds.Items = _archive.Info[row - 1].Corvi.ConvertAll<IPlottableItem>(x => x);
                     if (DialogResult.OK == fds.ShowDialog(this))
                     {
                         var sr = new SaveFileDialog();
                         sr.DefaultExt = ".csv";
                         // The suggested file name is the group from column 2 plus today's date,
                         // for example "North 05-03-2024.csv".
-                        sr.FileName = (string)grid1[beak, 2].Value + " " + DateTime.Now.ToString("dd-MM-yyyy") + ".csv";
+                        sr.FileName = (string)grid1[row, 2].Value + " " + DateTime.Now.ToString("dd-MM-yyyy") + ".csv";
                         sr.Title = Language.Language.ExportToCSV;
                         if (DialogResult.OK == sr.ShowDialog(this))
                         {
@@ -164,13 +164,13 @@ namespace IAQUI
                     {
                         var fds = new frmDataSelection();
                         fds.OneColumnOnly = false;
-                        var beak = Int32.Parse(text.Substring(9));
-                        fds.Items = _archive.Info[beak - 1].Corvi.ConvertAll<IPlottableItem>(x => x);
+                        var row = Int32.Parse(text.Substring(9));
+                        fds.Items = _archive.Info[row - 1].Corvi.ConvertAll<IPlottableItem>(x => x);
                         if (DialogResult.OK == fds.ShowDialog(this))
                         {
                             if (LogGroupEvent != null)
                             {
-                                LogGroupEvent("Group " + grid1[beak, 2].Value, fds.Items);
+                                LogGroupEvent("Group " + grid1[row, 2].Value, fds.Items);
                             }
                         }
                     }
@@ -183,8 +183,8 @@ namespace IAQUI
                             CubMessageBox.Show(Language.Language.ConfirmDelete, Language.Language.DeleteTitle,
                                 MessageBoxButtons.YesNo))
                         {
-                            var beak = Int32.Parse(text.Substring(8));
-                            _archive.Delete(beak - 1);
+                            var row = Int32.Parse(text.Substring(8));
+                            _archive.Delete(row - 1);
                             Refresh();
                         }
                     }
@@ -194,9 +194,9 @@ namespace IAQUI
                         // has subscribed.
                         if (MapGroupEvent != null)
                         {
-                            var beak = Int32.Parse(text.Substring(8));
-                            var fds = _archive.Info[beak - 1].Corvi.ConvertAll<IPlottableItem>(x => x);
-                            MapGroupEvent(string.Empty, (string)grid1[beak, 2].Value, fds);
+                            var row = Int32.Parse(text.Substring(8));
+                            var items = _archive.Info[row - 1].Corvi.ConvertAll<IPlottableItem>(x => x);
+                            MapGroupEvent(string.Empty, (string)grid1[row, 2].Value, items);
                         }
                     }
             }
