@@ -95,7 +95,7 @@ namespace IAQUI
             rbPresskPa.Checked = !rbPressmBar.Checked;
 
             // This must run after cbMaster is set, because both calls depend on the master flag.
-            SetNetorkDependantEnables();
+            SetNetworkDependentEnables();
             ComputeMemoryFullTime();
         }
 
@@ -281,17 +281,17 @@ namespace IAQUI
 
         private void rbStandalone_CheckedChanged(object sender, EventArgs e)
         {
-            SetNetorkDependantEnables();
+            SetNetworkDependentEnables();
             ComputeMemoryFullTime();
         }
 
         private void rbNetworked_CheckedChanged(object sender, EventArgs e)
         {
-            SetNetorkDependantEnables();
+            SetNetworkDependentEnables();
             ComputeMemoryFullTime();
         }
 
-        private void SetNetorkDependantEnables()
+        private void SetNetworkDependentEnables()
         {
             cbClearAll.Visible = false;
             cbMaster.Enabled = true;
@@ -354,7 +354,7 @@ namespace IAQUI
 
         void ComputeMemoryFullTime()
         {
-            int blocks = ComputeMaximumLogsCanFit();
+            int logs = ComputeMaximumLogsCanFit();
 
             int intervalS;
             if (rb1h.Checked)
@@ -382,7 +382,7 @@ namespace IAQUI
             LogState state = new LogState();
             // Example: 12250 logs at 60 s is 735000 s, which is over two days and so is shown as 9
             // days.
-            float timeS = ((float)blocks) * ((float)intervalS);
+            float timeS = ((float)logs) * ((float)intervalS);
 
             lblMemoryFullTime.Text = "Memory will be full in approx ";
 
@@ -453,7 +453,7 @@ namespace IAQUI
 
         private void cbMaster_CheckedChanged(object sender, EventArgs e)
         {
-            SetNetorkDependantEnables();
+            SetNetworkDependentEnables();
             ComputeMemoryFullTime();
             lblResult.Text = "";
         }
