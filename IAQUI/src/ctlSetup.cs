@@ -43,19 +43,19 @@ namespace IAQUI
 
             // A stored interval of 0, 30, 60 or 600 selects the matching button. Any other value,
             // including 3600, falls through to 1 hour.
-            if ((int)state.Interval == 0)
+            if (state.Interval == 0)
             {
                 rbCont.Checked = true;
             }
-            else if ((int)state.Interval == 30)
+            else if (state.Interval == 30)
             {
                 rb30s.Checked = true;
             }
-            else if ((int)state.Interval == 60)
+            else if (state.Interval == 60)
             {
                 rb1m.Checked = true;
             }
-            else if ((int)state.Interval == 600)
+            else if (state.Interval == 600)
             {
                 rb10m.Checked = true;
             }
@@ -379,7 +379,6 @@ namespace IAQUI
                 // the value written to the device for continuous is 0.
                 intervalS = 1; // Cont.
             }
-            LogState state = new LogState();
             // Example: 12250 logs at 60 s is 735000 s, which is over two days and so is shown as 9
             // days.
             float timeS = ((float)logs) * ((float)intervalS);
