@@ -29,13 +29,13 @@ namespace IAQUI.controls
             {
                 // Only this handler checks for a null jig; the others let a null reach the catch
                 // and show the exception message as an error line.
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                if (iqaDev != null)
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                if (iaqDev != null)
                 {
                     // Replaces the log text instead of appending, so each connect check starts a
                     // fresh window.
                     textBox1.Text = "Connected";
-                    MsgCodeInfo Ver = iqaDev.ReadCodeInfo();
+                    MsgCodeInfo Ver = iaqDev.ReadCodeInfo();
                     AppendLine("Serial: " + Ver.SerialNumber + " Firmware Version: " + Ver.Version + 
                         " Radio Version: " + Ver.RadioVersion);
 
@@ -55,8 +55,8 @@ namespace IAQUI.controls
         {
             try
             {
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                Environmental env = iqaDev.ReadEnvironmental();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                Environmental env = iaqDev.ReadEnvironmental();
                 AppendLine("Temperature: " + env.Temperature.ToString("#0.00") + " degC");
                 AppendLine("Humidity: " + env.Humidity.ToString("#0.00") + " %");
                 AppendLine("Pressure: " + env.Pressure.ToString("#0") + " mbar");
@@ -73,10 +73,10 @@ namespace IAQUI.controls
         {
             try
             {
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                uint pid = iqaDev.ReadPIDSignal();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                uint pid = iaqDev.ReadPIDSignal();
                 AppendLine("PID: " + pid);
-                short lamp = iqaDev.ReadLamp();
+                short lamp = iaqDev.ReadLamp();
                 AppendLine("Lamp: " + lamp);
             }
             catch (Exception ex)
@@ -93,10 +93,10 @@ namespace IAQUI.controls
                 // reports it as an error line.
                 uint address = uint.Parse(textBox2.Text);
 
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
                 // Splits the flat decimal address into a 512-byte page and an offset within it,
                 // e.g. 1300 gives page 2, offset 276.
-                byte[] bytes = iqaDev.ReadMemory((uint)(address / 512), (ushort)(address % 512));
+                byte[] bytes = iaqDev.ReadMemory((uint)(address / 512), (ushort)(address % 512));
                 AppendLine("Read: <" + address + ">: " + BitConverter.ToString(bytes));
 
             }
@@ -112,15 +112,15 @@ namespace IAQUI.controls
             {
                 uint address = uint.Parse(textBox2.Text);
 
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
                 byte[] bytes = new byte[32];
                 _random.NextBytes(bytes);
                 // Writes 32 random bytes, so each run writes values that differ from the last and
                 // a read-back shows whether the write landed.
-                iqaDev.WriteMemory((uint)(address / 512), (ushort)(address % 512), bytes);
+                iaqDev.WriteMemory((uint)(address / 512), (ushort)(address % 512), bytes);
                 // Flushes only the page that holds the start address; a write that runs past the
                 // end of that page is not flushed here.
-                iqaDev.FlushMemory((uint)(address / 512));
+                iaqDev.FlushMemory((uint)(address / 512));
                 AppendLine("Write: <" + address + ">: " + BitConverter.ToString(bytes));
 
             }
@@ -136,11 +136,11 @@ namespace IAQUI.controls
             {
                 uint address = uint.Parse(textBox2.Text);
 
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
                 // The erase takes the flat address as given, while the flush below takes the page
                 // number derived from it.
-                iqaDev.EraseMemory(address, 32);
-                iqaDev.FlushMemory((uint)(address / 512));
+                iaqDev.EraseMemory(address, 32);
+                iaqDev.FlushMemory((uint)(address / 512));
                 AppendLine("Erased: <" + address + ">");
             }
             catch (Exception ex)
@@ -153,8 +153,8 @@ namespace IAQUI.controls
         {
             try
             {
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                StoreInfo si = iqaDev.ReadStoreInfo();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                StoreInfo si = iaqDev.ReadStoreInfo();
                 AppendLine("Used: " + si.StoreUsed + " Total: " + si.StoreSize);
             }
             catch (Exception ex)
@@ -186,8 +186,8 @@ namespace IAQUI.controls
         {
             try
             {
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                iqaDev.PIDControl(cbPID.Checked, cbPIDLamp.Checked, cbPIDGain.Checked);
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                iaqDev.PIDControl(cbPID.Checked, cbPIDLamp.Checked, cbPIDGain.Checked);
                 AppendLine("PID: " + (cbPID.Checked ? "on" : "off") + " Lamp: " + (cbPIDLamp.Checked? "on" : "off") + " Gain: " + (cbPIDGain.Checked ? "hi" : "lo"));
             }
             catch (Exception ex)
@@ -205,8 +205,8 @@ namespace IAQUI.controls
         {
             try
             {
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                ChargeState cs = iqaDev.GetChargeState();
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                ChargeState cs = iaqDev.GetChargeState();
                 AppendLine("Charge State: " + cs.State);
                 AppendLine("Battery: " + cs.Battery.ToString("#0.00") + " V");
                 AppendLine("Current: " + cs.Current.ToString("#0.00") + " mA");
@@ -221,8 +221,8 @@ namespace IAQUI.controls
         {
             try
             {
-                IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                iqaDev.EnableHighCharge(cbEnableHighCharge.Checked);
+                IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                iaqDev.EnableHighCharge(cbEnableHighCharge.Checked);
                 AppendLine("High Charge : " + (cbEnableHighCharge.Checked ? "enabled" : "disabled"));
             }
             catch (Exception ex)
@@ -239,8 +239,8 @@ namespace IAQUI.controls
             {
                 try
                 {
-                    IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                    iqaDev.ReadEMCTest();
+                    IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                    iaqDev.ReadEMCTest();
                 }
                 catch (Exception ex)
                 {
@@ -254,8 +254,8 @@ namespace IAQUI.controls
             {
                 try
                 {
-                    IAQDev iqaDev = IAQContainer.Instance.GetJig();
-                    iqaDev.KillRadio();
+                    IAQDev iaqDev = IAQContainer.Instance.GetJig();
+                    iaqDev.KillRadio();
                 }
                 catch (Exception ex)
                 {
