@@ -96,7 +96,7 @@ namespace IAQUI.controls
                 IAQDev iaqDev = IAQContainer.Instance.GetJig();
                 // Splits the flat decimal address into a 512-byte page and an offset within it,
                 // e.g. 1300 gives page 2, offset 276.
-                byte[] bytes = iaqDev.ReadMemory((uint)(address / 512), (ushort)(address % 512));
+                byte[] bytes = iaqDev.ReadMemory(address / 512, (ushort)(address % 512));
                 AppendLine("Read: <" + address + ">: " + BitConverter.ToString(bytes));
 
             }
@@ -117,10 +117,10 @@ namespace IAQUI.controls
                 _random.NextBytes(bytes);
                 // Writes 32 random bytes, so each run writes values that differ from the last and
                 // a read-back shows whether the write landed.
-                iaqDev.WriteMemory((uint)(address / 512), (ushort)(address % 512), bytes);
+                iaqDev.WriteMemory(address / 512, (ushort)(address % 512), bytes);
                 // Flushes only the page that holds the start address; a write that runs past the
                 // end of that page is not flushed here.
-                iaqDev.FlushMemory((uint)(address / 512));
+                iaqDev.FlushMemory(address / 512);
                 AppendLine("Write: <" + address + ">: " + BitConverter.ToString(bytes));
 
             }
@@ -140,7 +140,7 @@ namespace IAQUI.controls
                 // The erase takes the flat address as given, while the flush below takes the page
                 // number derived from it.
                 iaqDev.EraseMemory(address, 32);
-                iaqDev.FlushMemory((uint)(address / 512));
+                iaqDev.FlushMemory(address / 512);
                 AppendLine("Erased: <" + address + ">");
             }
             catch (Exception ex)

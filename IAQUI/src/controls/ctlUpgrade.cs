@@ -56,7 +56,7 @@ namespace IAQUI.controls
             ushort sum = 0;
             for (int i = 0; i < block.Length; i++)
             {
-                sum += (ushort)(block[i]);
+                sum += block[i];
             }
             return sum;
         }
@@ -275,13 +275,13 @@ namespace IAQUI.controls
         }
         private void btnSendRadio_Click(object sender, EventArgs e)
         {
-            SendRadioFile((UInt32)(0));
+            SendRadioFile(0);
         }
 
         private void btnSendRadioCode_Click(object sender, EventArgs e)
         {
             // The radio code image starts at 65536, which is page 128.
-            SendRadioFile((UInt32)(1<<16));
+            SendRadioFile(1<<16);
         }
 
         private void btnRadioUpgrade_Click(object sender, EventArgs e)
