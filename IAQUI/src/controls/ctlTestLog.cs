@@ -100,10 +100,10 @@ namespace IAQUI.controls
             try
             {
                 var jig = IAQContainer.Instance.GetJig();
-                var si = jig.ReadLogState();
+                var state = jig.ReadLogState();
                 // No separator is written before "State:", so it runs straight on from the
                 // DataTxferDone value.
-                AppendLine("State : Interval: " + si.Interval + " Txfer done: " + si.DataTxferDone+"State: "+si.State+" Counter: "+si.Counter);
+                AppendLine("State : Interval: " + state.Interval + " Txfer done: " + state.DataTxferDone+"State: "+state.State+" Counter: "+state.Counter);
             }
             catch (Exception ex)
             {
@@ -257,11 +257,11 @@ namespace IAQUI.controls
             try
             {
                 var jig = IAQContainer.Instance.GetJig();
-                var si = jig.ReadLogState();
-                AppendLine("State : " + si.State);
+                var state = jig.ReadLogState();
+                AppendLine("State : " + state.State);
                 using (var sw = new System.IO.StreamWriter(log_filename, true))
                 {
-                    sw.WriteLine(si.State.ToString());
+                    sw.WriteLine(state.State.ToString());
                 }
             }
             catch (Exception ex)

@@ -41,7 +41,7 @@ namespace IAQUI.controls
         }
         private string _filename;
         private ushort _sum;
-        private ushort _sum2;
+        private ushort _upgraderSum;
         private void btnUpgradeFile_Click(object sender, EventArgs e)
         {
             OpenFileDialog dlg = new OpenFileDialog();
@@ -112,14 +112,14 @@ namespace IAQUI.controls
             try
             {
                 IAQDev dev = IAQContainer.Instance.GetJig();
-                string uplibfilename;
+                string upgraderFilename;
                 FileInfo info = new FileInfo(_filename);
                 // The upgrader image is taken from the same folder as the selected upgrade file,
                 // so an upgrade file must be chosen first.
-                uplibfilename = Path.Combine( info.DirectoryName,"C-upgrader.bin");
+                upgraderFilename = Path.Combine( info.DirectoryName,"C-upgrader.bin");
                 uint address;
-                _sum2 = 0;
-                using (FileStream fs = new FileStream(uplibfilename, FileMode.Open))
+                _upgraderSum = 0;
+                using (FileStream fs = new FileStream(upgraderFilename, FileMode.Open))
                 {
                     textBox1.Text += Environment.NewLine;
                     textBox1.Text += "Sending ";
@@ -135,14 +135,14 @@ namespace IAQUI.controls
                         }
                         byte[] data = new byte[32];
                         fs.Read(data, 0, data.Length);
-                        _sum2 += sumblock(data);
+                        _upgraderSum += sumblock(data);
                         dev.WriteFlash((ushort)address, data);
                         textBox1.Text += ".";
                         textBox1.Refresh();
                     }
 
 
-                    AppendLine("Sum: " + _sum2);
+                    AppendLine("Sum: " + _upgraderSum);
                 }
                
             }
@@ -159,7 +159,7 @@ namespace IAQUI.controls
                 IAQDev dev = IAQContainer.Instance.GetJig();
                 // Sends the two sums from the last firmware and upgrader sends; both are zero if
                 // neither send has run in this session.
-                dev.DoUpgrade(_sum, _sum2);
+                dev.DoUpgrade(_sum, _upgraderSum);
                 AppendLine("Upgrade done");
             }
             catch (Exception ex )
