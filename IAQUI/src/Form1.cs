@@ -48,7 +48,7 @@ namespace IAQUI
         /// Command id for the test entry added to the system menu; WndProc matches WM_SYSCOMMAND
         /// against this same value, so the two must stay equal.
         /// </summary>
-        private int SYSMENU_CONFIG_ID = 0x1;
+        private int SYSMENU_TEST_ID = 0x1;
 
         [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert);
@@ -80,7 +80,7 @@ namespace IAQUI
                     AppendMenu(hSysMenu, MF_SEPARATOR, 0, string.Empty);
 
                     // The ampersand makes T the keyboard accelerator for the entry.
-                    AppendMenu(hSysMenu, MF_STRING, SYSMENU_CONFIG_ID, "&Test IAQ...");
+                    AppendMenu(hSysMenu, MF_STRING, SYSMENU_TEST_ID, "&Test IAQ...");
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace IAQUI
             // test id is checked.
             base.WndProc(ref m);
             // Test if the Test IAQ item was selected from the system menu
-            if ((m.Msg == WM_SYSCOMMAND) && ((int)m.WParam == SYSMENU_CONFIG_ID))
+            if ((m.Msg == WM_SYSCOMMAND) && ((int)m.WParam == SYSMENU_TEST_ID))
             {
                 // Opened modally, so the main form is blocked until the test screen closes.
                 using (frmTestIAQ jig = new frmTestIAQ())
