@@ -127,8 +127,8 @@ namespace IAQUI
                 // Column 0 holds each monitor's serial and must stay hidden. It is the only link
                 // from a grid row back to its IAQ, used after sorting and when setting row
                 // heights.
-                this.grid1.Columns[0].Width = 0;
-                this.grid1.Columns.HideColumn(0);
+                this.grid1.Columns[(int)ColumnTypes.HiddenSerial].Width = 0;
+                this.grid1.Columns.HideColumn((int)ColumnTypes.HiddenSerial);
 
                 this.grid1.SelectionMode = SourceGrid.GridSelectionMode.Row;
                 this.grid1.SortedRangeRows += grid1_SortedRangeRows;
@@ -1242,7 +1242,7 @@ namespace IAQUI
             System.Collections.IComparer comparer = new CorvusGridComparer(this.grid1);
             // Rows 1 to the last are sorted with the header row left out. Sorting moves cell
             // values, so each row's linked controls are bound to the monitor again below.
-            this.grid1.SortRangeRows(new SourceGrid.Range(1, 0, grid1.Rows.Count - 1, grid1.Columns.Count - 1), 0, true, comparer);
+            this.grid1.SortRangeRows(new SourceGrid.Range(1, 0, grid1.Rows.Count - 1, grid1.Columns.Count - 1), (int)ColumnTypes.HiddenSerial, true, comparer);
 
             lock (_SyncLock)
             {
