@@ -48,7 +48,7 @@ namespace IAQUI
         /// Command id for the test entry added to the system menu; WndProc matches WM_SYSCOMMAND
         /// against this same value, so the two must stay equal.
         /// </summary>
-        private int SYSMENU_CONFIG_ID = 0x1;
+        private int SYSMENU_TEST_ID = 0x1;
 
         [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool bRevert);
@@ -80,7 +80,7 @@ namespace IAQUI
                     AppendMenu(hSysMenu, MF_SEPARATOR, 0, string.Empty);
 
                     // The ampersand makes T the keyboard accelerator for the entry.
-                    AppendMenu(hSysMenu, MF_STRING, SYSMENU_CONFIG_ID, "&Test IAQ...");
+                    AppendMenu(hSysMenu, MF_STRING, SYSMENU_TEST_ID, "&Test IAQ...");
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace IAQUI
             // test id is checked.
             base.WndProc(ref m);
             // Test if the Test IAQ item was selected from the system menu
-            if ((m.Msg == WM_SYSCOMMAND) && ((int)m.WParam == SYSMENU_CONFIG_ID))
+            if ((m.Msg == WM_SYSCOMMAND) && ((int)m.WParam == SYSMENU_TEST_ID))
             {
                 // Opened modally, so the main form is blocked until the test screen closes.
                 using (frmTestIAQ jig = new frmTestIAQ())
@@ -528,13 +528,13 @@ namespace IAQUI
 
                 // For example "C:\img\radio.bin" gives the folder "C:\img" and the file name
                 // "radio.bin".
-                RadioFullPath = System.IO.Path.GetDirectoryName(_radioPath);
+                RadioFolder = System.IO.Path.GetDirectoryName(_radioPath);
                 RadioFilename = System.IO.Path.GetFileName(_radioPath);
                 IsRadioValid = true;
             }
         }
         public string RadioReleaseNotes { get; set; }
-        public string RadioFullPath { get; private set; }
+        public string RadioFolder { get; private set; }
         public string RadioFilename { get; private set; }
         public bool IsRadioValid { get; private set; }
 
@@ -549,13 +549,13 @@ namespace IAQUI
             {
                 _firmwarePath = value;
 
-                FirmwareFullPath = System.IO.Path.GetDirectoryName(_firmwarePath);
+                FirmwareFolder = System.IO.Path.GetDirectoryName(_firmwarePath);
                 FirmwareFilename = System.IO.Path.GetFileName(_firmwarePath);
                 IsFirmwareValid = true;
             }
         }
         public string FirmwareReleaseNotes { get; set; }
-        public string FirmwareFullPath { get; private set; }
+        public string FirmwareFolder { get; private set; }
         public string FirmwareFilename { get; private set; }
         public bool IsFirmwareValid { get; private set; }
 
