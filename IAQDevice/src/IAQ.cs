@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using Utilities;
-using CommsFailException = IAQDevice.CommsFailException;
 using CDCComms;
 using log4net;
 using System.Reflection;
