@@ -1257,21 +1257,21 @@ namespace IAQDevice
 
 		public delegate void ProgressEventHandler(ProgressEventArgs args);
 
-		ProgressEventHandler __ProgessEvent;
+		ProgressEventHandler __ProgressEvent;
 
-		public event ProgressEventHandler ProgessEvent
+		public event ProgressEventHandler ProgressEvent
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { __ProgessEvent += value; }
+			add { __ProgressEvent += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { __ProgessEvent -= value; }
+			remove { __ProgressEvent -= value; }
 		}
 
 		private void OnProgress(ProgressEventArgs args)
 		{
-			if (__ProgessEvent != null)
+			if (__ProgressEvent != null)
 			{
-				__ProgessEvent(args);
+				__ProgressEvent(args);
 			}
 		}
 		#endregion

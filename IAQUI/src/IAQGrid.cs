@@ -681,7 +681,7 @@ namespace IAQUI
 				}
 			}
 			#endregion
-            cub.ProgessEvent += cub_ProgessEvent;
+            cub.ProgressEvent += cub_ProgessEvent;
         }
 
         private delegate void HandlePresentEvent(bool present);

@@ -55,14 +55,14 @@ namespace IAQUI
             foreach (RadioUpgradeInfo job in _jobs)
                 txtNotes.AppendText((job.IsRadio ? Language.Language.RadioFirmware : Language.Language.Firmware) + Environment.NewLine + job.ReleaseNotes + Environment.NewLine);
             lblStage.Text = Language.Language.Sending;
-            _iaq.ProgessEvent += iaq_ProgessEvent;
+            _iaq.ProgressEvent += iaq_ProgessEvent;
             try
             {
                 this.ShowDialog();
             }
             finally
             {
-                _iaq.ProgessEvent -= iaq_ProgessEvent;
+                _iaq.ProgressEvent -= iaq_ProgessEvent;
             }
         }
 
