@@ -1504,9 +1504,9 @@ namespace IAQDevice
             worker.RunWorkerAsync(new DownloadInfo(progress, filename, config,SerialNumber));
         }
 
-        public delegate void DowbloadCompleteDelegate(string result);
-        private event DowbloadCompleteDelegate DownloadCompleteEvent;
-        public event DowbloadCompleteDelegate DownloadComplete
+        public delegate void DownloadCompleteDelegate(string result);
+        private event DownloadCompleteDelegate DownloadCompleteEvent;
+        public event DownloadCompleteDelegate DownloadComplete
         {
             add { DownloadCompleteEvent += value; }
             remove { DownloadCompleteEvent -= value; }

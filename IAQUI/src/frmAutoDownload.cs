@@ -106,7 +106,7 @@ namespace IAQUI
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new IAQDev.DowbloadCompleteDelegate(Device_DownloadComplete), result);
+                this.BeginInvoke(new IAQDev.DownloadCompleteDelegate(Device_DownloadComplete), result);
                 return;
             }
             Device.DownloadComplete -= Device_DownloadComplete;
