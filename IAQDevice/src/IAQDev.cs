@@ -1380,7 +1380,7 @@ namespace IAQDevice
             }
         }
 
-        public CycleData GetCycleDate()
+        public CycleData GetCycleData()
         {
             if (!_mutex.WaitOne(10000))
             {

@@ -57,7 +57,7 @@ namespace IAQUI
             }
             dev.PIDControl(true, true, false);
             // The lamp must be seen on before any reading is taken.
-            for (int i = 0; !dev.GetCycleDate().isLampSwitchedOn; i++)
+            for (int i = 0; !dev.GetCycleData().isLampSwitchedOn; i++)
             {
                 if (i >= 10)
                     throw new LampFailException("PID Lamp fail");
