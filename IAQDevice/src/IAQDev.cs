@@ -116,7 +116,7 @@ namespace IAQDevice
         {
             _data = new byte[1];
             _data[0] = 0xff;
-            _error_code = 0xff;
+            _error_code = IAQMessage.ERR_TIMEOUT;
             _error = true;
             switch (m.Command)
             {
@@ -285,27 +285,27 @@ namespace IAQDevice
                             log.Error("Invalid log control");
                             throw new CommsFailException("Invalid log control");
                         }
-                    case 255:
+                    case IAQMessage.ERR_TIMEOUT:
                         {
                             log.Error("Timeout");
                             throw new CommsFailException("Timeout");
                         }
-                    case 13:
+                    case IAQMessage.ERR_I2CFAIL:
                         {
                             log.Error("I2C fail");
                             throw new CommsFailException("I2C Fail");
                         }
-                    case 10:
+                    case IAQMessage.ERR_MEMFAIL:
                         {
                             log.Error("Memory fail");
                             throw new CommsFailException("Memory fail");
                         }
-                    case 12:
+                    case IAQMessage.ERR_BADCSUM:
                         {
                             log.Error("Checksum fail");
                             throw new CommsFailException("Checksum fail");
                         }
-                    case 14:
+                    case IAQMessage.ERR_BADCAL:
                         {
                             log.Error("Calibration fail");
                             throw new CommsFailException("Calibration fail");
