@@ -115,15 +115,15 @@ namespace IAQDevice
             offset += 2;
             // Only the three header markers may start a block: full start, continuation or restart
             // after pause.
-            if (header != 0xFFFE && header != 0xFFFD && header != 0xFFFC)
+            if (header != START_OF_HEADER && header != START_OF_CONTHEADER && header != START_OF_PAUSEDHEADER)
             {
                 log.Error("Bad data: " + BitConverter.ToString(d));
                 throw new DataBlockException("Unexpected data");
             }
 
-            isHeader = header == 0xFFFE;
-            isContinuationHeader = header == 0xFFFD;
-            isPausedHeader = header == 0xFFFC;
+            isHeader = header == START_OF_HEADER;
+            isContinuationHeader = header == START_OF_CONTHEADER;
+            isPausedHeader = header == START_OF_PAUSEDHEADER;
 
             // Decode the block headers
             if (isHeader || isPausedHeader)
