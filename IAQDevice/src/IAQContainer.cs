@@ -130,7 +130,7 @@ namespace IAQDevice
         {
             IAQDev[] list = new IAQDev[count];
             // The count is checked but not locked.
-            if (_jigs.Count < count && _jigs.Count < count)
+            if (_jigs.Count < count)
             {
                 throw new Exception("Insufficient IAQ attached");
             }
