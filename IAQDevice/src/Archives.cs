@@ -78,8 +78,7 @@ namespace IAQDevice
             {
                 reader = new StreamReader(filename);
                 XmlSerializer serializer = new XmlSerializer(typeof(ArchiveInfo));
-                ArchiveInfo ret = (ArchiveInfo)serializer.Deserialize(reader);
-                return ret;
+                return (ArchiveInfo)serializer.Deserialize(reader);
             }
             catch (Exception ex)
             {

@@ -153,8 +153,7 @@ namespace IAQDevice
                 }
             }
             // Null when not found. SingleOrDefault throws if two jigs share the serial.
-            IAQDev searchjig = _jigs.SingleOrDefault(f => f.SerialNumber == serial);
-            return searchjig;
+            return _jigs.SingleOrDefault(f => f.SerialNumber == serial);
         }
     }
 }

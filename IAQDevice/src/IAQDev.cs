@@ -378,8 +378,7 @@ namespace IAQDevice
                     // The reply is ASCII text in a form System.Version can parse. Anything else
                     // makes the Version constructor throw.
                     String s = Encoding.ASCII.GetString(_data);
-                    Version v = new Version(s);
-                    return v;
+                    return new Version(s);
                 }
                 else
                 {
@@ -446,8 +445,7 @@ namespace IAQDevice
                 // ReadFlash.
                 Array.Copy(b, 0, bn, i * 32, 32);
             }
-            NetworkMap nm = new NetworkMap(bn);
-            return nm;
+            return new NetworkMap(bn);
         }
 
         public void SwitchUIMode(int mode)
