@@ -34,17 +34,17 @@ namespace IAQDevice
         {
             if (FileSize > 1024 * 1024 * 1024)
             {
-                double val = (double)FileSize / (1024.0 * 1024.0 * 1024.0);
+                double val = FileSize / (1024.0 * 1024.0 * 1024.0);
                 return val.ToString("#0.0") + " GB";
             }
             if (FileSize > 1024 * 1024)
             {
-                double val = (double)FileSize / (1024.0 * 1024.0);
+                double val = FileSize / (1024.0 * 1024.0);
                 return val.ToString("#0.0") + " MB";
             }
             if (FileSize > 1024)
             {
-                double val = (double)FileSize / 1024.0;
+                double val = FileSize / 1024.0;
                 return val.ToString("#0.0") + " KB";
             }
 

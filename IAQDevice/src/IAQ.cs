@@ -1294,7 +1294,7 @@ namespace IAQDevice
 
 			for (int i = 0; i < block.Length; i++)
 			{
-				sum += (ushort)(block[i]);
+				sum += block[i];
 			}
 			return (sum);
 		}

@@ -82,9 +82,9 @@ namespace IAQDevice
             Counter = BitConverter.ToUInt16(d, 4);
             UInt16 flags = BitConverter.ToUInt16(d, 6);
             // Only 12 bits are kept, so bits 12 to 14 are lost on a round trip.
-            Interval = (UInt16) ((int)flags & 0xfff);
+            Interval = (UInt16) (flags & 0xfff);
             // Bit 15 clear means burn-in is recorded; GetBytes sets it when DoBurnIn is false.
-            DoBurnIn = ((int)flags & 0x8000) == 0;
+            DoBurnIn = (flags & 0x8000) == 0;
             DataTxferDone = BitConverter.ToUInt16(d, 8);
             TransmissionStart = ConvertTime(d, 10);
             TransmissionEnd = ConvertTime(d, 14);
