@@ -1575,7 +1575,7 @@ namespace IAQDevice
             StoreInfo info = ReadStoreInfo();
             uint sector = 0;
             DownloadInfo di = e.Argument as DownloadInfo;
-            List<DataStoreBlockHeader> xp = new List<DataStoreBlockHeader>();
+            List<DataStoreBlockHeader> seen_headers = new List<DataStoreBlockHeader>();
             // The do-while always reads at least one sector, so an empty store has to be rejected
             // before the loop starts.
             if (info.StoreUsed != 0)
@@ -1606,7 +1606,7 @@ namespace IAQDevice
                                 // A sector whose header equals one already seen is skipped. It is
                                 // not written to data.bin or the CSV and adds nothing to the
                                 // archive.
-                                if (xp.Contains(dh))
+                                if (seen_headers.Contains(dh))
                                 {
                                     log.Debug("Ditching block at " + dh.StartTime + " for " + dh.SerialNumber);
                                 }
@@ -1614,7 +1614,7 @@ namespace IAQDevice
                                 {
                                     //Write out the data
                                     sw.Write(dump, 0, dump.Length);
-                                    xp.Add(dh);
+                                    seen_headers.Add(dh);
                                     db.AutoWriteToCSV(di.Filename, di.Config, di.SerialNumber);
                                     log.Debug("Downloaded " + db.SerialNumber + " StartTime: " + db.StartTime);
                                     IAQ ci = IAQs.Get().GetIAQ(db.SerialNumber);
