@@ -226,11 +226,11 @@ namespace IAQDevice
                 {
                     if (cub.Name.StartsWith("Q"))
                     {
-                        IAQ newcub = GetIAQ(cub.Name);
-                        if (newcub != null && !newcub.IsStandAlone)
+                        IAQ iaq = GetIAQ(cub.Name);
+                        if (iaq != null && !iaq.IsStandAlone)
                         {
-                            newcub.LoadMostRecentData();
-                            ret.Add(newcub);
+                            iaq.LoadMostRecentData();
+                            ret.Add(iaq);
                         }
                     }
                 }
