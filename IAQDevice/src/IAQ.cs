@@ -446,7 +446,7 @@ namespace IAQDevice
         {
             // 100% > 4.1V
             // 1% = 4.1V - 3.8V = 0.3V / 100
-            int level = (int)((battery_volt - 3.8)*100.0/0.2999999999999998);
+            int level = (int)((battery_volt - 3.8)*100.0/(4.1 - 3.8));
             if (level > 100) level = 100;
             if (level < 0) level = 0;
             BatteryState = level;
