@@ -225,7 +225,7 @@ namespace IAQDevice
                 f.WriteLine(sb.ToString());
 
                 // Create indices into datasets, by plottable item
-                int[] data_idx = new int[items.Count]; ;
+                int[] data_idx = new int[items.Count];
                 idx = 0;
                 foreach (IPlottableItem item in items)
                 {
