@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using Utilities;
-using CommsFailException = IAQDevice.CommsFailException;
 using CDCComms;
 using log4net;
 using System.Reflection;
@@ -447,7 +446,7 @@ namespace IAQDevice
         {
             // 100% > 4.1V
             // 1% = 4.1V - 3.8V = 0.3V / 100
-            int level = (int)((battery_volt - 3.8)*100.0/0.2999999999999998);
+            int level = (int)((battery_volt - 3.8)*100.0/(4.1 - 3.8));
             if (level > 100) level = 100;
             if (level < 0) level = 0;
             BatteryState = level;
@@ -1258,21 +1257,21 @@ namespace IAQDevice
 
 		public delegate void ProgressEventHandler(ProgressEventArgs args);
 
-		ProgressEventHandler __ProgessEvent;
+		ProgressEventHandler __ProgressEvent;
 
-		public event ProgressEventHandler ProgessEvent
+		public event ProgressEventHandler ProgressEvent
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { __ProgessEvent += value; }
+			add { __ProgressEvent += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { __ProgessEvent -= value; }
+			remove { __ProgressEvent -= value; }
 		}
 
 		private void OnProgress(ProgressEventArgs args)
 		{
-			if (__ProgessEvent != null)
+			if (__ProgressEvent != null)
 			{
-				__ProgessEvent(args);
+				__ProgressEvent(args);
 			}
 		}
 		#endregion
@@ -1295,7 +1294,7 @@ namespace IAQDevice
 
 			for (int i = 0; i < block.Length; i++)
 			{
-				sum += (ushort)(block[i]);
+				sum += block[i];
 			}
 			return (sum);
 		}

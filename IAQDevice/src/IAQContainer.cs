@@ -130,7 +130,7 @@ namespace IAQDevice
         {
             IAQDev[] list = new IAQDev[count];
             // The count is checked but not locked.
-            if (_jigs.Count < count && _jigs.Count < count)
+            if (_jigs.Count < count)
             {
                 throw new Exception("Insufficient IAQ attached");
             }
@@ -153,8 +153,7 @@ namespace IAQDevice
                 }
             }
             // Null when not found. SingleOrDefault throws if two jigs share the serial.
-            IAQDev searchjig = _jigs.SingleOrDefault(f => f.SerialNumber == serial);
-            return searchjig;
+            return _jigs.SingleOrDefault(f => f.SerialNumber == serial);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace IAQDevice
         {
             _data = new byte[1];
             _data[0] = 0xff;
-            _error_code = 0xff;
+            _error_code = IAQMessage.ERR_TIMEOUT;
             _error = true;
             switch (m.Command)
             {
@@ -285,27 +285,27 @@ namespace IAQDevice
                             log.Error("Invalid log control");
                             throw new CommsFailException("Invalid log control");
                         }
-                    case 255:
+                    case IAQMessage.ERR_TIMEOUT:
                         {
                             log.Error("Timeout");
                             throw new CommsFailException("Timeout");
                         }
-                    case 13:
+                    case IAQMessage.ERR_I2CFAIL:
                         {
                             log.Error("I2C fail");
                             throw new CommsFailException("I2C Fail");
                         }
-                    case 10:
+                    case IAQMessage.ERR_MEMFAIL:
                         {
                             log.Error("Memory fail");
                             throw new CommsFailException("Memory fail");
                         }
-                    case 12:
+                    case IAQMessage.ERR_BADCSUM:
                         {
                             log.Error("Checksum fail");
                             throw new CommsFailException("Checksum fail");
                         }
-                    case 14:
+                    case IAQMessage.ERR_BADCAL:
                         {
                             log.Error("Calibration fail");
                             throw new CommsFailException("Calibration fail");
@@ -378,8 +378,7 @@ namespace IAQDevice
                     // The reply is ASCII text in a form System.Version can parse. Anything else
                     // makes the Version constructor throw.
                     String s = Encoding.ASCII.GetString(_data);
-                    Version v = new Version(s);
-                    return v;
+                    return new Version(s);
                 }
                 else
                 {
@@ -446,8 +445,7 @@ namespace IAQDevice
                 // ReadFlash.
                 Array.Copy(b, 0, bn, i * 32, 32);
             }
-            NetworkMap nm = new NetworkMap(bn);
-            return nm;
+            return new NetworkMap(bn);
         }
 
         public void SwitchUIMode(int mode)
@@ -1380,7 +1378,7 @@ namespace IAQDevice
             }
         }
 
-        public CycleData GetCycleDate()
+        public CycleData GetCycleData()
         {
             if (!_mutex.WaitOne(10000))
             {
@@ -1504,9 +1502,9 @@ namespace IAQDevice
             worker.RunWorkerAsync(new DownloadInfo(progress, filename, config,SerialNumber));
         }
 
-        public delegate void DowbloadCompleteDelegate(string result);
-        private event DowbloadCompleteDelegate DownloadCompleteEvent;
-        public event DowbloadCompleteDelegate DownloadComplete
+        public delegate void DownloadCompleteDelegate(string result);
+        private event DownloadCompleteDelegate DownloadCompleteEvent;
+        public event DownloadCompleteDelegate DownloadComplete
         {
             add { DownloadCompleteEvent += value; }
             remove { DownloadCompleteEvent -= value; }
@@ -1577,7 +1575,7 @@ namespace IAQDevice
             StoreInfo info = ReadStoreInfo();
             uint sector = 0;
             DownloadInfo di = e.Argument as DownloadInfo;
-            List<DataStoreBlockHeader> xp = new List<DataStoreBlockHeader>();
+            List<DataStoreBlockHeader> seen_headers = new List<DataStoreBlockHeader>();
             // The do-while always reads at least one sector, so an empty store has to be rejected
             // before the loop starts.
             if (info.StoreUsed != 0)
@@ -1608,7 +1606,7 @@ namespace IAQDevice
                                 // A sector whose header equals one already seen is skipped. It is
                                 // not written to data.bin or the CSV and adds nothing to the
                                 // archive.
-                                if (xp.Contains(dh))
+                                if (seen_headers.Contains(dh))
                                 {
                                     log.Debug("Ditching block at " + dh.StartTime + " for " + dh.SerialNumber);
                                 }
@@ -1616,7 +1614,7 @@ namespace IAQDevice
                                 {
                                     //Write out the data
                                     sw.Write(dump, 0, dump.Length);
-                                    xp.Add(dh);
+                                    seen_headers.Add(dh);
                                     db.AutoWriteToCSV(di.Filename, di.Config, di.SerialNumber);
                                     log.Debug("Downloaded " + db.SerialNumber + " StartTime: " + db.StartTime);
                                     IAQ ci = IAQs.Get().GetIAQ(db.SerialNumber);
