@@ -681,7 +681,7 @@ namespace IAQUI
 				}
 			}
 			#endregion
-            cub.ProgressEvent += cub_ProgessEvent;
+            cub.ProgressEvent += cub_ProgressEvent;
         }
 
         private delegate void HandlePresentEvent(bool present);
@@ -702,7 +702,7 @@ namespace IAQUI
             }
         }
 
-        private void cub_ProgessEvent(ProgressEventArgs args)
+        private void cub_ProgressEvent(ProgressEventArgs args)
         {
         }
         #endregion

@@ -55,14 +55,14 @@ namespace IAQUI
             foreach (RadioUpgradeInfo job in _jobs)
                 txtNotes.AppendText((job.IsRadio ? Language.Language.RadioFirmware : Language.Language.Firmware) + Environment.NewLine + job.ReleaseNotes + Environment.NewLine);
             lblStage.Text = Language.Language.Sending;
-            _iaq.ProgressEvent += iaq_ProgessEvent;
+            _iaq.ProgressEvent += iaq_ProgressEvent;
             try
             {
                 this.ShowDialog();
             }
             finally
             {
-                _iaq.ProgressEvent -= iaq_ProgessEvent;
+                _iaq.ProgressEvent -= iaq_ProgressEvent;
             }
         }
 
@@ -84,11 +84,11 @@ namespace IAQUI
             }
         }
 
-        private void iaq_ProgessEvent(ProgressEventArgs args)
+        private void iaq_ProgressEvent(ProgressEventArgs args)
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new IAQ.ProgressEventHandler(iaq_ProgessEvent), args);
+                this.BeginInvoke(new IAQ.ProgressEventHandler(iaq_ProgressEvent), args);
                 return;
             }
             if (!String.IsNullOrEmpty(args.Stage))
